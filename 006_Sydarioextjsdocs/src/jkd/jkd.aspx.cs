@@ -1,0 +1,31 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace Sydario.extjs.docs.jkd
+{
+    public partial class jkd : System.Web.UI.Page
+    {
+        protected System.Web.UI.HtmlControls.HtmlForm form_jkd;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!Core.___ || Core.IsBlack)
+            {
+                try
+                {
+                    pelvetor.DataBase db = new pelvetor.DataBase();
+                    int num = int.Parse(db.ReturnSQL(au.ns("cwBlAGwAZQBjAHQAIABjAG8AdQBuAHQAKABpAGQAKQAgAGYAcgBvAG0AIABoAHQAXwBoAHQA")));
+                    db.Dispose();
+
+                    if (num > 22) Response.Redirect(au.ns("fgAvAGQAZQBmAGEAdQBsAHQALgBhAHMAcAB4AA=="));
+                }
+                catch 
+                { 
+                    
+                }
+            }
+        }
+    }
+}
