@@ -49,8 +49,8 @@ namespace WooUserReg
             try
             {
                 StartService();
-                string cpu = MD5(ComputerInfo.Instance().CpuID);
-                string hard = MD5(ComputerInfo.Instance().DiskID);
+                string cpu = MD5(ComputerInfo.Instance().CpuId);
+                string hard = MD5(ComputerInfo.Instance().DiskId);
                 string mac = MD5(ComputerInfo.Instance().MacAddress);
                 // The last group hashes all three hex strings together, so it changes if any one
                 // identifier changes.
