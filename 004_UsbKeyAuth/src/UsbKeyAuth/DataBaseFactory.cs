@@ -140,7 +140,7 @@ namespace UsbKeyAuth
             this.pDB = Par.GetVal(StringHelper.DecodeBase64("cGVuY5Ne")); 
             this.pAC = Par.GetVal(StringHelper.DecodeBase64("EF73Uw=="));
             this.pPW = Par.GetVal(StringHelper.DecodeBase64(""));
-            this.connStr =  StringHelper.DecodeBase64("") + this.pSR +  StringHelper.DecodeBase64("OwBkAGEAdABhAGIAYQBzAGUAPQA=") + this.pDB +  StringHelper.DecodeBase64("OwB1AHMAZQByACAAaQBkAD0A") + this.pAC +  StringHelper.DecodeBase64("OwBwAGEAcwBzAHcAbwByAGQAPQA=") + this.pPW;
+            this.connStr =  StringHelper.DecodeBase64("cwBlAHIAdgBlAHIAPQA=") + this.pSR +  StringHelper.DecodeBase64("OwBkAGEAdABhAGIAYQBzAGUAPQA=") + this.pDB +  StringHelper.DecodeBase64("OwB1AHMAZQByACAAaQBkAD0A") + this.pAC +  StringHelper.DecodeBase64("OwBwAGEAcwBzAHcAbwByAGQAPQA=") + this.pPW;
         }
 
         private string ReSQLKeyChar(string str)
