@@ -5,7 +5,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.SessionState;
 using System.Data;
-using Jayrock.Json;
 
 namespace Sydario.extjs.docs
 {
