@@ -54,6 +54,9 @@ public class WebHost : MarshalByRefObject
 
         public override string GetHttpVerbName() { return context.Request.HttpMethod; }
         public override string GetUriPath() { return context.Request.Url.AbsolutePath; }
+        public override string GetFilePath() { return context.Request.Url.AbsolutePath; }
+        public override string GetPathInfo() { return ""; }
+        public override string GetFilePathTranslated() { return Path.Combine(HttpRuntime.AppDomainAppPath, context.Request.Url.AbsolutePath.TrimStart('/')); }
         public override string GetRawUrl() { return context.Request.RawUrl; }
         public override string GetRemoteAddress() { return context.Request.RemoteEndPoint.Address.ToString(); }
         public override string GetKnownRequestHeader(int index) { return context.Request.Headers[GetKnownRequestHeaderName(index)]; }
