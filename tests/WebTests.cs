@@ -46,7 +46,7 @@ public class WebTests
     [Fact]
     public void IndexShowsTheSignedInUserInTrialMode()
     {
-        Assert.StartsWith("302", Get("index.aspx"));
+        Assert.StartsWith("302 /default.aspx", Get("index.aspx"));
         Assert.Contains("?", Get("default.aspx", "user=web&password=wrong"));
         SignIn();
         string page = Get("index.aspx");

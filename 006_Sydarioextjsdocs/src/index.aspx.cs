@@ -49,7 +49,7 @@ namespace Sydario.extjs.docs
         {
             if (Session[au.ns("YwBvAG0ASQBkAA==")] == null || Session[au.ns("YwBvAG0ASQBkAA==")].ToString() == "" || Session[ au.ns("") ] == null || Session[ au.ns("") ].ToString() == "")
             {
-                Response.Redirect(au.ns(""));
+                Response.Redirect(au.ns("fgAvAGQAZQBmAGEAdQBsAHQALgBhAHMAcAB4AA=="));
                 return;
             }
 
