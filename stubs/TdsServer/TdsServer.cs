@@ -71,7 +71,7 @@ static class TdsServer
                     var reply = new MemoryStream();
                     if (type == 0x12) PreLogin(reply);
                     else if (type == 0x10) Login(reply);
-                    else if (type == 0x01) Run(sqlite, SkipHeaders(message, out int at) == null ? "" : Encoding.Unicode.GetString(message, at, message.Length - at), null, reply);
+                    else if (type == 0x01) Run(sqlite, Encoding.Unicode.GetString(message, HeadersLength(message), message.Length - HeadersLength(message)), null, reply);
                     else if (type == 0x03) Rpc(sqlite, message, reply);
                     else if (type == 0x06) Done(reply, 0x20, 0);
                     else return;
@@ -175,15 +175,15 @@ static class TdsServer
     }
 
     // ---- requests ----
-    static byte[] SkipHeaders(byte[] m, out int at)
+    // ALL_HEADERS: its total length comes first
+    static int HeadersLength(byte[] m)
     {
-        at = m.Length >= 4 ? BitConverter.ToInt32(m, 0) : 0;
-        return m;
+        return m.Length >= 4 ? BitConverter.ToInt32(m, 0) : 0;
     }
 
     static void Rpc(SqliteConnection sqlite, byte[] m, MemoryStream reply)
     {
-        SkipHeaders(m, out int at);
+        int at = HeadersLength(m);
         int nameLength = BitConverter.ToUInt16(m, at); at += 2;
         if (nameLength == 0xFFFF) at += 2; else at += nameLength * 2;
         at += 2; // option flags
