@@ -1,5 +1,5 @@
 -- Tables and columns that the web application and its libraries read and write.
-CREATE TABLE main_JG (id INTEGER PRIMARY KEY, mc nvarchar(50), bh nvarchar(50), ss int DEFAULT 0, lx nvarchar(20), px int DEFAULT 0, fzr int);
+CREATE TABLE main_JG (id INTEGER PRIMARY KEY, mc nvarchar(50), bh nvarchar(50), ss int DEFAULT 0, lx nvarchar(20), px int DEFAULT 0, fzr int DEFAULT 0);
 CREATE TABLE a_YH (id INTEGER PRIMARY KEY, xm nvarchar(50), mm nvarchar(50), comId int, userSF nvarchar(20), bm int, xb nvarchar(10), zp nvarchar(100), dh nvarchar(50), xx nvarchar(50), ex1 nvarchar(100));
 CREATE TABLE a_XX (id INTEGER PRIMARY KEY, xm nvarchar(50), nr nvarchar(500), lb nvarchar(20), IP nvarchar(50), sj datetime DEFAULT CURRENT_TIMESTAMP);
 CREATE TABLE b_QX (ym nvarchar(10), ID nvarchar(20));

@@ -34,12 +34,12 @@ namespace Sydario.extjs.docs
 
                 pelvetor.DataBase db = new pelvetor.DataBase();
                 string[,] par = new string[4, 2] { 
-                    {au.ns(""),au.ns("JwA=")+Session[au.ns("")].ToString()+au.ns("JwA=")},
+                    {au.ns("eABtAA=="),au.ns("JwA=")+Session[au.ns("")].ToString()+au.ns("JwA=")},
                     {au.ns("SQBQAA=="),au.ns("JwA=")+Request.UserHostAddress+au.ns("JwA=")},
-                    {au.ns("bABiAA=="),au.ns("")},
-                    {au.ns(""),au.ns("")} };
+                    {au.ns("bABiAA=="),au.ns("JwBlAHgAaQB0ACcA")},
+                    {au.ns("cwBqAA=="),au.ns("ZwBlAHQAZABhAHQAZQAoACkA")} };
 
-                db.InsertRecord(par, au.ns(""));
+                db.InsertRecord(par, au.ns("YQBfAFgAWAA="));
                 db.Dispose();
             }
 

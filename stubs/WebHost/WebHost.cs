@@ -76,7 +76,11 @@ public class WebHost : MarshalByRefObject
             if (name == "Content-Length") return;
             if (name == "Content-Type") context.Response.ContentType = value;
             else if (name == "Location") context.Response.RedirectLocation = value;
-            else context.Response.AppendHeader(name, value);
+            else
+            {
+                // HttpListener sends header names in ASCII only; a name it refuses is dropped instead of failing the page.
+                try { context.Response.AppendHeader(name, value); } catch (ArgumentException) { }
+            }
         }
         public override void SendResponseFromMemory(byte[] data, int length) { context.Response.OutputStream.Write(data, 0, length); }
         public override void FlushResponse(bool finalFlush) { context.Response.OutputStream.Flush(); }

@@ -66,11 +66,11 @@ namespace Sydario.extjs.docs.contract
                     // 获取保存文件存储的根目录
                     string savePath;
                     string serverRoot = Request.PhysicalApplicationPath;
-                    savePath = serverRoot + au.ns("");
+                    savePath = serverRoot + au.ns("dQBwAGwAbwBhAGQALwA=");
 
                     // 定义新的文件名
                     string newFileName;
-                    newFileName = DateTime.Now.ToString(au.ns("")) + au.ns("LQA=")                   // 此处根据实际情况命名，
+                    newFileName = DateTime.Now.ToString(au.ns("eQB5AHkAeQBNAE0AZABkAA==")) + au.ns("LQA=")                   // 此处根据实际情况命名，
                     + DateTime.Now.Hour.ToString() + au.ns("LQA=")
                     + DateTime.Now.Minute.ToString() + au.ns("LQA=")
                      + DateTime.Now.Second.ToString() + au.ns("LQA=");
@@ -87,7 +87,7 @@ namespace Sydario.extjs.docs.contract
                     // 设置方法返回参数
                     if (Path.GetFileName(file.FileName) != null || Path.GetFileName(file.FileName) != "")
                     {
-                        htfilepathtxt = au.ns("") + newFileName + Path.GetFileName(file.FileName);
+                        htfilepathtxt = au.ns("dQBwAGwAbwBhAGQALwA=") + newFileName + Path.GetFileName(file.FileName);
                         htfilepathtxt2 = htfilepathtxt2+htfilepathtxt;
                         htfilenum+=1;
                     }
@@ -96,12 +96,12 @@ namespace Sydario.extjs.docs.contract
                 }
                 else
                 {
-                    content = au.ns("");
+                    content = au.ns("ewBzAHUAYwBjAGUAcwBzADoAZgBhAGwAcwBlAH0A");
                 }
             }
             catch (Exception)
             {
-                content = au.ns("");
+                content = au.ns("ewBzAHUAYwBjAGUAcwBzADoAZgBhAGwAcwBlAH0A");
             }
             Response.Write(content);
             Response.Flush();

@@ -30,29 +30,29 @@ namespace Sydario.extjs.docs.jkd
             }
         }
         public void saveJkd(){
-            string cmd = Request[au.ns(@"")];
+            string cmd = Request[au.ns(@"bAB4AA==")];
             string str = Request[au.ns(@"ZABhAHQAYQA=")];
-            string id= Request[au.ns(@"")];
+            string id= Request[au.ns(@"aQBkAA==")];
             string username=Session[au.ns(@"")].ToString();
             pelvetor.DataBase data = new pelvetor.DataBase();
             string xm = data.ReturnSQL(au.ns(@"cwBlAGwAZQBjAHQAIABzAHMAIABmAHIAbwBtACAAaAB0AF8AaAAzACAAdwBoAGUAcgBlACAAaQBkACAAPQA=")+SqlNumber(id));
             string ryid = data.ReturnSQL(au.ns(@"cwBlAGwAZQBjAHQAIAB6AHQAIABmAHIAbwBtACAAaAB0AF8AaAB0ACAAdwBoAGUAcgBlACAAaQBkACAAPQA=")+SqlNumber(xm));
             if(ryid!=au.ns(@"Z2JMiC1O")){
-                Response.Write(au.ns(@""));
+                Response.Write(au.ns(@"ewBzAHUAYwBjAGUAcwBzADoAZgBhAGwAcwBlAH0A"));
             }else{
                 try{                    
-                    if(cmd==au.ns(@"")){
+                    if(cmd==au.ns(@"egB0AA==")){
                         data.ExecuteSQL(au.ns(@"VQBwAGQAYQB0AGUAIABoAHQAXwBoADMAIABzAGUAdAAgAHoAdAA9ACAAJwA=")+SqlText(str)+au.ns(@"JwAsACAAcQByAHoAIAA9ACAAJwA=")+SqlText(username)+au.ns(@"JwAgACAAdwBoAGUAcgBlACAAaQBkACAAPQA=")+SqlNumber(id));
-                    }else if(cmd==au.ns(@"")){
-                        data.ExecuteSQL(au.ns(@"VQBwAGQAYQB0AGUAIABoAHQAXwBoADMAIABzAGUAdAAgAHMAZgBzAGoAPQAgACcA")+SqlText(str)+au.ns(@"")+SqlNumber(id));                   
-                    }else if(cmd==au.ns(@"")){
-                        data.ExecuteSQL(au.ns(@"VQBwAGQAYQB0AGUAIABoAHQAXwBoADMAIABzAGUAdAAgAHMAbQA9ACAAJwA=")+SqlText(str)+au.ns(@"")+SqlNumber(id));
+                    }else if(cmd==au.ns(@"cwBmAHMAagA=")){
+                        data.ExecuteSQL(au.ns(@"VQBwAGQAYQB0AGUAIABoAHQAXwBoADMAIABzAGUAdAAgAHMAZgBzAGoAPQAgACcA")+SqlText(str)+au.ns(@"JwAgACAAdwBoAGUAcgBlACAAaQBkACAAPQA=")+SqlNumber(id));                   
+                    }else if(cmd==au.ns(@"cwBtAA==")){
+                        data.ExecuteSQL(au.ns(@"VQBwAGQAYQB0AGUAIABoAHQAXwBoADMAIABzAGUAdAAgAHMAbQA9ACAAJwA=")+SqlText(str)+au.ns(@"JwAgACAAdwBoAGUAcgBlACAAaQBkACAAPQA=")+SqlNumber(id));
                     }
                 
                 }catch (Exception){
-                    Response.Write(au.ns(@""));
+                    Response.Write(au.ns(@"ewBzAHUAYwBjAGUAcwBzADoAZgBhAGwAcwBlAH0A"));
                 }finally{
-                    Response.Write(au.ns(@""));
+                    Response.Write(au.ns(@"ewBzAHUAYwBjAGUAcwBzADoAdAByAHUAZQB9AA=="));
                 }
             }
             data.Dispose();

@@ -61,8 +61,8 @@ namespace Sydario.extjs.docs.kh
             int khidValue;
             khid = int.TryParse(khid, out khidValue) ? khidValue.ToString() : "0";
             string showkh = au.ns("MQA=");
-            string xghT = Request[au.ns("")].ToString();
-            string xgxm = Request[au.ns("")].ToString();
+            string xghT = Request[au.ns("eABnAGgAdAA=")].ToString();
+            string xgxm = Request[au.ns("eABnAHgAbQA=")].ToString();
             string khlxr = Request[au.ns("bAB4AHIA")].ToString();
             p0.Visible = false;
             p1.Visible = false;

@@ -69,7 +69,7 @@ namespace Sydario.extjs.docs.setting
             string str;
             int i = 0;   //depts parent
             int j = 0;   //all depts
-            int count = System.Convert.ToInt32(db.ReturnSQL(StringCodec.Decode("")));
+            int count = System.Convert.ToInt32(db.ReturnSQL(StringCodec.Decode("cwBlAGwAZQBjAHQAIABjAG8AdQBuAHQAKAAqACkAIABmAHIAbwBtACAAbQBhAGkAbgBfAEoARwA=")));
             treenode[] tn = new treenode[(count + 1) * (count + 1)];
             do
             {
@@ -81,11 +81,11 @@ namespace Sydario.extjs.docs.setting
                     {
                         j += (k + 1);   //depts num
                         tn[j] = new treenode();
-                        tn[j].id = ds.Tables[0].Rows[k][StringCodec.Decode("")].ToString() ?? "";   //id
+                        tn[j].id = ds.Tables[0].Rows[k][StringCodec.Decode("aQBkAA==")].ToString() ?? "";   //id
                         tn[j].text = ds.Tables[0].Rows[k]["mc"].ToString() ?? "";   //mc
                         tn[j].parent = ds.Tables[0].Rows[k]["ss"].ToString() ?? "";   //ss
                         tn[j].findparent = false;
-                        string str2 = db.ReturnSQL(StringCodec.Decode("") + ds.Tables[0].Rows[k][StringCodec.Decode("")].ToString());
+                        string str2 = db.ReturnSQL(StringCodec.Decode("cwBlAGwAZQBjAHQAIABpAGQAIABmAHIAbwBtACAAbQBhAGkAbgBfAEoARwAgAHcAaABlAHIAZQAgAHMAcwA9AA==") + ds.Tables[0].Rows[k][StringCodec.Decode("aQBkAA==")].ToString());
                         if (string.IsNullOrEmpty(str2))
                             tn[j].leaf = true;
                     }
@@ -132,7 +132,7 @@ namespace Sydario.extjs.docs.setting
             dtrow[0, 1] = StringCodec.Decode("JwA=") + EscapeSql(Request[StringCodec.Decode("ZABlAHAAdABfAG4AYQBtAGUA")]) + StringCodec.Decode("JwA=");//dept_name
             dtrow[1, 0] = StringCodec.Decode("YgBoAA==");//bh
             dtrow[1, 1] = StringCodec.Decode("JwA=") + EscapeSql(Request[StringCodec.Decode("ZGVwdF9ubw==")]) + StringCodec.Decode("JwA=");
-            dtrow[2, 0] = StringCodec.Decode("");
+            dtrow[2, 0] = StringCodec.Decode("cwBzAA==");
             if (string.IsNullOrEmpty(Request[StringCodec.Decode("ZGVwdF9wYXJlbnQ=")]))
                 dtrow[2, 1] = StringCodec.Decode("MAA=");
             else
@@ -150,8 +150,8 @@ namespace Sydario.extjs.docs.setting
             {
                 if (!Core.IsInt(Request[StringCodec.Decode("ZGVwdF9wYXJlbnQ=")]))
                     dtrow[2, 1] = StringCodec.Decode("JwA=") + EscapeSql(Request[StringCodec.Decode("ZGVwdF9wYXJlbnQ=")]) + StringCodec.Decode("JwA=");
-                string parentID = db.ReturnSQL(StringCodec.Decode("") + DeptBuild.DeptID);
-                string parent = db.ReturnSQL(StringCodec.Decode("") + DeptBuild.DeptID);
+                string parentID = db.ReturnSQL(StringCodec.Decode("cwBlAGwAZQBjAHQAIABzAHMAIABmAHIAbwBtACAAbQBhAGkAbgBfAEoARwAgAHcAaABlAHIAZQAgAGkAZAA9AA==") + DeptBuild.DeptID);
+                string parent = db.ReturnSQL(StringCodec.Decode("cwBlAGwAZQBjAHQAIABsAHgAIABmAHIAbwBtACAAbQBhAGkAbgBfAEoARwAgAHcAaABlAHIAZQAgAGkAZAA9AA==") + DeptBuild.DeptID);
                 db.UpdateRecord(dtrow, StringCodec.Decode("ZGJvLm1haW5fSkc="), StringCodec.Decode("SQBEAD0A") + DeptBuild.DeptID);
                 if (parent != StringCodec.Decode("MAA="))
                     db.ExecuteSQL(StringCodec.Decode("dQBwAGQAYQB0AGUAIABtAGEAaQBuAF8AagBnACAAcwBlAHQAIABzAHMAPQA=") + parentID + StringCodec.Decode("IAB3AGgAZQByAGUAIABzAHMAPQA=") + DeptBuild.DeptID);//update main_JG set ss= where ss= 
@@ -193,27 +193,27 @@ namespace Sydario.extjs.docs.setting
             }
             if (xy)
             {
-                string sz = StringCodec.Decode("ewAgAGQAZQBwAHQAXwBuAGEAbQBlADoAIAAnAA==") + ds.Tables[0].Rows[0][StringCodec.Decode("")].ToString() + StringCodec.Decode("JwAsACAA");
-                sz = sz + StringCodec.Decode("") + ds.Tables[0].Rows[0][StringCodec.Decode("YgBoAA==")].ToString() + StringCodec.Decode("JwAsACAA");
-                string ssname = db.ReturnSQL(StringCodec.Decode("") + ds.Tables[0].Rows[0][StringCodec.Decode("")].ToString());
-                sz = sz + StringCodec.Decode("") + ds.Tables[0].Rows[0][StringCodec.Decode("")].ToString() + StringCodec.Decode("JwAsACAA");
+                string sz = StringCodec.Decode("ewAgAGQAZQBwAHQAXwBuAGEAbQBlADoAIAAnAA==") + ds.Tables[0].Rows[0][StringCodec.Decode("bQBjAA==")].ToString() + StringCodec.Decode("JwAsACAA");
+                sz = sz + StringCodec.Decode("ZABlAHAAdABfAG4AbwA6ACAAJwA=") + ds.Tables[0].Rows[0][StringCodec.Decode("YgBoAA==")].ToString() + StringCodec.Decode("JwAsACAA");
+                string ssname = db.ReturnSQL(StringCodec.Decode("cwBlAGwAZQBjAHQAIABtAGMAIABmAHIAbwBtACAAbQBhAGkAbgBfAEoARwAgAHcAaABlAHIAZQAgAGkAZAA9AA==") + ds.Tables[0].Rows[0][StringCodec.Decode("cwBzAA==")].ToString());
+                sz = sz + StringCodec.Decode("ZABlAHAAdABfAHAAYQByAGUAbgB0AF8AaQBkADoAIAAnAA==") + ds.Tables[0].Rows[0][StringCodec.Decode("cwBzAA==")].ToString() + StringCodec.Decode("JwAsACAA");
                 if (ssname == null || ssname == "")
-                    sz += StringCodec.Decode("");
+                    sz += StringCodec.Decode("ZABlAHAAdABfAHAAYQByAGUAbgB0ADoAIAAnACcALAAgAA==");
                 else
-                    sz = sz + StringCodec.Decode("") + ssname + StringCodec.Decode("JwAsACAA");
-                sz = sz + StringCodec.Decode("") + ds.Tables[0].Rows[0][StringCodec.Decode("bAB4AA==")].ToString() + StringCodec.Decode("JwA=");
-                string str2 = StringCodec.Decode("") + ds.Tables[0].Rows[0][StringCodec.Decode("")].ToString();
+                    sz = sz + StringCodec.Decode("ZABlAHAAdABfAHAAYQByAGUAbgB0ADoAIAAnAA==") + ssname + StringCodec.Decode("JwAsACAA");
+                sz = sz + StringCodec.Decode("ZABlAHAAdABfAHQAeQBwAGUAOgAgACcA") + ds.Tables[0].Rows[0][StringCodec.Decode("bAB4AA==")].ToString() + StringCodec.Decode("JwA=");
+                string str2 = StringCodec.Decode("cwBlAGwAZQBjAHQAIAAqACAAZgByAG8AbQAgAGEAXwBZAEgAIAB3AGgAZQByAGUAIABpAGQAPQA=") + ds.Tables[0].Rows[0][StringCodec.Decode("ZgB6AHIA")].ToString();
                 if (db.ReturnSQL(str2) != null && db.ReturnSQL(str2) != "")
                 {
                     DataSet ds2 = new DataSet();
                     db.FillDataSet(ds2, str2);
-                    sz = sz + StringCodec.Decode("LAAgAHUAcwBlAHIAXwBuAGEAbQBlADoAIAAnAA==") + ds2.Tables[0].Rows[0][StringCodec.Decode("")].ToString() + StringCodec.Decode("JwAsACAA"); 
-                    sz = sz + StringCodec.Decode("") + ds2.Tables[0].Rows[0][StringCodec.Decode("eABiAA==")].ToString() + StringCodec.Decode("JwAsACAA");
-                    sz = sz + StringCodec.Decode("") + ds2.Tables[0].Rows[0][StringCodec.Decode("egBwAA==")].ToString() + StringCodec.Decode("JwAsACAA");
-                    sz = sz + StringCodec.Decode("dQBzAGUAcgBfAHQAZQBsADoAIAAnAA==") + ds2.Tables[0].Rows[0][StringCodec.Decode("")].ToString() + StringCodec.Decode("JwAsACAA");
-                    sz = sz + StringCodec.Decode("") + ds2.Tables[0].Rows[0][StringCodec.Decode("eAB4AA==")].ToString() + StringCodec.Decode("JwAsACAA");
-                    sz = sz + StringCodec.Decode("") + ds2.Tables[0].Rows[0][StringCodec.Decode("ZQB4ADEA")].ToString() + StringCodec.Decode("JwAsACAA");
-                    sz = sz + StringCodec.Decode("") + ds2.Tables[0].Rows[0][StringCodec.Decode("")].ToString() + StringCodec.Decode("JwA=");
+                    sz = sz + StringCodec.Decode("LAAgAHUAcwBlAHIAXwBuAGEAbQBlADoAIAAnAA==") + ds2.Tables[0].Rows[0][StringCodec.Decode("eABtAA==")].ToString() + StringCodec.Decode("JwAsACAA"); 
+                    sz = sz + StringCodec.Decode("dQBzAGUAcgBfAHMAZQB4ADoAIAAnAA==") + ds2.Tables[0].Rows[0][StringCodec.Decode("eABiAA==")].ToString() + StringCodec.Decode("JwAsACAA");
+                    sz = sz + StringCodec.Decode("dQBzAGUAcgBfAHAAaABvAHQAbwA6ACAAJwA=") + ds2.Tables[0].Rows[0][StringCodec.Decode("egBwAA==")].ToString() + StringCodec.Decode("JwAsACAA");
+                    sz = sz + StringCodec.Decode("dQBzAGUAcgBfAHQAZQBsADoAIAAnAA==") + ds2.Tables[0].Rows[0][StringCodec.Decode("ZABoAA==")].ToString() + StringCodec.Decode("JwAsACAA");
+                    sz = sz + StringCodec.Decode("dQBzAGUAcgBfAHgAeAA6ACAAJwA=") + ds2.Tables[0].Rows[0][StringCodec.Decode("eAB4AA==")].ToString() + StringCodec.Decode("JwAsACAA");
+                    sz = sz + StringCodec.Decode("dQBzAGUAcgBfAGUAeAAxADoAIAAnAA==") + ds2.Tables[0].Rows[0][StringCodec.Decode("ZQB4ADEA")].ToString() + StringCodec.Decode("JwAsACAA");
+                    sz = sz + StringCodec.Decode("dQBzAGUAcgBfAGkAZAA6ACAAJwA=") + ds2.Tables[0].Rows[0][StringCodec.Decode("aQBkAA==")].ToString() + StringCodec.Decode("JwA=");
                     ds2.Dispose();
                 }
                 else
@@ -243,16 +243,16 @@ namespace Sydario.extjs.docs.setting
                 db.Dispose();
                 return;
             }
-            string xibie = db.ReturnSQL(StringCodec.Decode("") + id);
-            string myname = db.ReturnSQL(StringCodec.Decode("") + id);
-            string sss = db.ReturnSQL(StringCodec.Decode(""));
+            string xibie = db.ReturnSQL(StringCodec.Decode("cwBlAGwAZQBjAHQAIABjAG8AdQBuAHQAKAAqACkAIABmAHIAbwBtACAAbQBhAGkAbgBfAEoARwAgAHcAaABlAHIAZQAgAHMAcwA9AA==") + id);
+            string myname = db.ReturnSQL(StringCodec.Decode("cwBlAGwAZQBjAHQAIABjAG8AdQBuAHQAKAAqACkAIABmAHIAbwBtACAAYQBfAFkASAAgAHcAaABlAHIAZQAgAGIAbQA9AA==") + id);
+            string sss = db.ReturnSQL(StringCodec.Decode("cwBlAGwAZQBjAHQAIABjAG8AdQBuAHQAKAAqACkAIABmAHIAbwBtACAAbQBhAGkAbgBfAEoARwA="));
             if (sss == StringCodec.Decode("MQA="))
                 throw new Exception(StringCodec.Decode("6lNYWyhXAE4qTuiQ6JUNTv2AIFJklg=="));
             if (xibie != StringCodec.Decode("MAA="))
                 throw new Exception(StringCodec.Decode("6JDolQtOYpdYWyhXWFTlXQ1O/YAgUmSW"));
             if (myname != StringCodec.Decode("MAA="))
                 throw new Exception(StringCodec.Decode("w5HilNValCDkuIrmtbfnvZHnq5nnm4TngKjnlKjmiLfnibnmnYPorr7nva7njrDph5E="));
-            db.ExecuteSQL(StringCodec.Decode("") + id);
+            db.ExecuteSQL(StringCodec.Decode("ZABlAGwAZQB0AGUAIABmAHIAbwBtACAAbQBhAGkAbgBfAEoARwAgAHcAaABlAHIAZQAgAGkAZAA9AA==") + id);
             db.Dispose();
         }
 
