@@ -11,14 +11,7 @@ public class WebTests
     const string Site = "http://127.0.0.1:8080/";
     readonly CookieContainer cookies = new CookieContainer();
 
-    static void Sql(string sql)
-    {
-        using (var c = new SqlConnection("server=127.0.0.1,1433;user id=sa;password=;Pooling=false"))
-        {
-            c.Open();
-            new SqlCommand(sql, c).ExecuteNonQuery();
-        }
-    }
+    static void Sql(string sql) { Scalar(sql); }
 
     static string Scalar(string sql, string value = null)
     {
@@ -109,7 +102,7 @@ public class WebTests
     {
         SignIn();
         Sql("delete from main_JG; delete from a_YH where bm=3; insert into main_JG(id,mc,bh,ss,lx) values(1,'HQ','B1',0,'0'); insert into main_JG(id,mc,bh,ss,lx) values(2,'Sales','B2',1,'0'); insert into main_JG(id,mc,bh,ss,lx) values(3,'Shop','C3',1,'0')");
-        Assert.Equal("200 \n[{\"id\":\"1\",\"text\":\"HQ\",\"parent\":\"0\",\"children\":[{\"id\":\"2\",", Get("setting/deptdb.aspx?cmd=getdepttree").Substring(0, 63));
+        Assert.StartsWith("200 \n[{\"id\":\"1\",\"text\":\"HQ\",\"parent\":\"0\",\"children\":[{\"id\":\"2\",", Get("setting/deptdb.aspx?cmd=getdepttree"));
         string id = Key("ZGVwdF9pZA=="), del = "setting/deptdb.aspx?cmd=" + Key("ZGVs") + "&" + id + "=";
         Assert.StartsWith("200", Get("setting/DeptBuild.aspx?" + id + "=2"));
         Assert.EndsWith("\n2", Get("setting/deptdb.aspx?cmd="));
