@@ -29,4 +29,30 @@ public class LibraryTests
         Assert.Matches("^([0-9A-F]{4}-){7}[0-9A-F]{4}$", id);
         Assert.Equal(id, WooUserReg.Common.GetUserID());
     }
+
+    [Fact]
+    public void CommonEncodesChecksAndPages()
+    {
+        Assert.Equal("'O''Brien'", pelvetor.fenmetec.common.SqlEncode("O'Brien"));
+        Assert.Equal("ab", pelvetor.fenmetec.common.QueryEncode("a;' b|"));
+        Assert.Equal("a<br>\nb", pelvetor.fenmetec.common.LongTextEncode("a\r\nb"));
+        Assert.True(pelvetor.fenmetec.common.CharsCheck("abc"));
+        Assert.False(pelvetor.fenmetec.common.CharsCheck("abc1"));
+        Assert.True(pelvetor.fenmetec.common.CharsCheck2("abc1"));
+        Assert.False(pelvetor.fenmetec.common.CharsCheck2("a_1"));
+        Assert.Equal(3, pelvetor.fenmetec.common.GetTotalPage(21, 10));
+        Assert.Equal(2, pelvetor.fenmetec.common.GetTotalPage(20, 10));
+        Assert.Equal(3, pelvetor.fenmetec.common.GetNowPage("9", 3));
+        Assert.Equal(1, pelvetor.fenmetec.common.GetNowPage("x", 3));
+    }
+
+    [Fact]
+    public void UsbKeyRunsTheReaderToolFromItsFolder()
+    {
+        // stubs/UsbKeyTool stands in for the tool, copied under the name HelloWorld starts.
+        string tool = (Path.GetDirectoryName(typeof(UsbKeyAuth.UsbKey).Assembly.CodeBase) + StringHelper.DecodeBase64("XAB0AGUAcwB0ADIALgBlAHgAZQA=")).Substring(5);
+        File.Copy(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/UsbKeyTool/bin/Debug/net48/UsbKeyTool.exe"), tool, true);
+        Assert.Equal("pid=7 pin=1234\n" + tool, new UsbKeyAuth.UsbKey().HelloWorld("7", "1234"));
+        Assert.Equal("no pin" + tool, new UsbKeyAuth.UsbKey().HelloWorld("7", ""));
+    }
 }

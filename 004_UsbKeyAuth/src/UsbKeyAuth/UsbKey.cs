@@ -25,7 +25,7 @@ namespace UsbKeyAuth
         {
             string s = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase) + StringHelper.DecodeBase64("XAB0AGUAcwB0ADIALgBlAHgAZQA=");
 
-            s = s.Substring(6);
+            s = s.Substring(Path.DirectorySeparatorChar == '/' ? 5 : 6); // "file:\" on Windows, "file:" before an absolute path under Mono
             string s2 = StartProcess(s, "", pid + StringHelper.DecodeBase64("IAA=") + pin);
             s2 = s2 + s;
 
