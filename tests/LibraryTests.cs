@@ -1,4 +1,10 @@
 using System.IO;
+using System.Runtime.Serialization;
+using System.Security.Cryptography;
+using System.Text;
+using System.Web;
+using System.Web.Hosting;
+using System.Web.Security;
 using Xunit;
 
 public class LibraryTests
@@ -54,5 +60,42 @@ public class LibraryTests
         File.Copy(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/UsbKeyTool/bin/Debug/net48/UsbKeyTool.exe"), tool, true);
         Assert.Equal("pid=7 pin=1234\n" + tool, new UsbKeyAuth.UsbKey().HelloWorld("7", "1234"));
         Assert.Equal("no pin" + tool, new UsbKeyAuth.UsbKey().HelloWorld("7", ""));
+    }
+
+    [Fact]
+    public void LicenseCheckerSignsWithTheCallersKeyAndVerifiesOnlyItsOwn()
+    {
+        // Sign reads the private key from SP.txt in the site's folder (section "[]", key SP); none ships, so one is made here.
+        string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(dir);
+        var rsa = new RSACryptoServiceProvider(1024);
+        while (rsa.ToXmlString(true).Contains("//")) rsa = new RSACryptoServiceProvider(1024); // the ini reader cuts "//" comments
+        File.WriteAllText(Path.Combine(dir, "SP.txt"), "[]\r\nSP=" + rsa.ToXmlString(true) + "\r\n");
+        var checker = new UsbKeyAuth.LicenseChecker();
+        Assert.Equal("", checker.Sign("user", "1", "5", "usb")); // no site, no key
+        Directory.CreateDirectory(Path.Combine(dir, "bin"));
+        foreach (string dll in new[] { "Tests.dll", "UsbKeyAuth.dll", "pelvetor.dll" })
+            File.Copy(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, dll), Path.Combine(dir, "bin", dll));
+        string signature = ((SiteSigner)ApplicationHost.CreateApplicationHost(typeof(SiteSigner), "/", dir)).Sign("user", "1", "5", "usb");
+        string hashes = "";
+        foreach (string field in new[] { "user", "1", "5", "usb" }) hashes += FormsAuthentication.HashPasswordForStoringInConfigFile(field, "md5");
+        hashes += FormsAuthentication.HashPasswordForStoringInConfigFile(hashes, "md5");
+        Assert.True(rsa.VerifyData(Encoding.ASCII.GetBytes(hashes), "SHA1", System.Convert.FromBase64String(signature)));
+        // Verify holds the product's own public key: a signature from any other key is refused, as is a broken one.
+        Assert.False(checker.Verify("user", "1", "5", "usb", signature));
+        Assert.False(checker.Verify("user", "1", "5", "usb", "x"));
+        var db = (UsbKeyAuth.DataBase)FormatterServices.GetUninitializedObject(typeof(UsbKeyAuth.DataBase));
+        Assert.True(db.checkUserId("usb", "usb"));
+        Assert.False(db.checkUserId("usb", "other"));
+    }
+}
+
+// Signs inside an ASP.NET site, where LicenseChecker finds its key file.
+public class SiteSigner : System.MarshalByRefObject
+{
+    public string Sign(string userName, string userId, string userCount, string usbId)
+    {
+        HttpContext.Current = new HttpContext(new SimpleWorkerRequest("default.aspx", "", new StringWriter()));
+        return new UsbKeyAuth.LicenseChecker().Sign(userName, userId, userCount, usbId);
     }
 }
