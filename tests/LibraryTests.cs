@@ -1,11 +1,17 @@
+using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
-using System.Web;
-using System.Web.Hosting;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Web.Security;
 using Xunit;
+
+// The example site and DataTests share the table ht_lb.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class LibraryTests
 {
@@ -57,45 +63,70 @@ public class LibraryTests
     {
         // stubs/UsbKeyTool stands in for the tool, copied under the name HelloWorld starts.
         string tool = (Path.GetDirectoryName(typeof(UsbKeyAuth.UsbKey).Assembly.CodeBase) + StringHelper.DecodeBase64("XAB0AGUAcwB0ADIALgBlAHgAZQA=")).Substring(5);
-        File.Copy(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/UsbKeyTool/bin/Debug/net48/UsbKeyTool.exe"), tool, true);
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/UsbKeyTool/bin/Debug/net48/UsbKeyTool.exe"), tool, true);
         Assert.Equal("pid=7 pin=1234\n" + tool, new UsbKeyAuth.UsbKey().HelloWorld("7", "1234"));
         Assert.Equal("no pin" + tool, new UsbKeyAuth.UsbKey().HelloWorld("7", ""));
     }
 
     [Fact]
-    public void LicenseCheckerSignsWithTheCallersKeyAndVerifiesOnlyItsOwn()
+    public void ExampleSiteRunsEachLibraryAndSignsWithTheCallersKey()
     {
-        // Sign reads the private key from SP.txt in the site's folder (section "[]", key SP); none ships, so one is made here.
-        string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        Directory.CreateDirectory(dir);
+        // The README's example (examples/), served from a copy as its users serve it, on the SQL Server replacement.
+        // Sign reads the private key from SP.txt there (section "[]", key SP); none ships, so one is made here.
+        string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../");
+        string copy = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), site = copy + "/site";
+        foreach (string file in Directory.GetFiles(root + "examples", "*.*", SearchOption.AllDirectories))
+        {
+            string to = copy + file.Substring((root + "examples").Length);
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(file, to, true);
+        }
+        Directory.CreateDirectory(site + "/bin");
+        foreach (string dll in new[] { "pelvetor.fenmetec.database.dll", "pelvetor.fenmetec.common.dll", "UsbKeyAuth.dll", "pelvetor.dll", "WooUserReg.dll" })
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll), site + "/bin/" + dll, true);
+        File.Copy(root + "006_Sydarioextjsdocs/src/bin/WebHost.exe", site + "/bin/WebHost.exe", true);
+        File.Copy(root + "stubs/UsbKeyTool/bin/Debug/net48/UsbKeyTool.exe", site + "/bin/test2.exe", true);
         var rsa = new RSACryptoServiceProvider(1024);
         while (rsa.ToXmlString(true).Contains("//")) rsa = new RSACryptoServiceProvider(1024); // the ini reader cuts "//" comments
-        File.WriteAllText(Path.Combine(dir, "SP.txt"), "[]\r\nSP=" + rsa.ToXmlString(true) + "\r\n");
-        var checker = new UsbKeyAuth.LicenseChecker();
-        Assert.Equal("", checker.Sign("user", "1", "5", "usb")); // no site, no key
-        Directory.CreateDirectory(Path.Combine(dir, "bin"));
-        foreach (string dll in new[] { "Tests.dll", "UsbKeyAuth.dll", "pelvetor.dll" })
-            File.Copy(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, dll), Path.Combine(dir, "bin", dll));
-        string signature = ((SiteSigner)ApplicationHost.CreateApplicationHost(typeof(SiteSigner), "/", dir)).Sign("user", "1", "5", "usb");
+        File.WriteAllText(site + "/SP.txt", "[]\r\nSP=" + rsa.ToXmlString(true) + "\r\n");
+        Assert.Equal("", new UsbKeyAuth.LicenseChecker().Sign("user", "1", "5", "usb")); // outside a site: no key
+        var host = Process.Start(new ProcessStartInfo("mono", "bin/WebHost.exe 8081") { WorkingDirectory = site, UseShellExecute = false });
+        string page = null;
+        try
+        {
+            for (int i = 0; page == null && i < 40; i++)
+            {
+                try { page = new WebClient().DownloadString("http://127.0.0.1:8081/default.aspx"); }
+                catch (WebException) { Thread.Sleep(500); }
+            }
+        }
+        finally { host.Kill(); }
+        Assert.Contains("ini: server 127.0.0.1, keys server=127.0.0.1,port=1434\n", page);
+        Assert.Contains("database: Insert Into [ht_lb](id,lb) Values(5,'sale'), rows 1, lb rent\n", page);
+        Assert.Contains("factory: server 127.0.0.1,1433, lb lease\n", page);
+        Assert.Contains("usb key: pid=7 pin=1234\n", page);
+        Assert.Contains("md5: 202CB962AC59075B964B07152D234B70, user id: ", page);
+        Assert.Contains("list from dic/khzdy.cs: khzdy1,khzdy2,khzdy3,khzdy4,khzdy5\n", page);
+        Assert.Contains("form styles: formstyle1,formstyle2,formstyle3,formstyle4,formstyle5,formstyle6\n", page);
+        Assert.Contains("table styles: tablestyle1,", page);
+        Assert.Contains("custom fields 1: lxrzdy1,lxrzdy2,lxrzdy3,lxrzdy4,lxrzdy5\n", page);
+        Assert.Contains("custom fields 2: jhzdy1,", page);
+        Assert.Contains("input: &lt;b&gt;1&lt;/b&gt;, sql: 'it''s', pages: 3\n", page);
+        string signature = Regex.Match(page, "signature: (.*)\n").Groups[1].Value;
         string hashes = "";
         foreach (string field in new[] { "user", "1", "5", "usb" }) hashes += FormsAuthentication.HashPasswordForStoringInConfigFile(field, "md5");
         hashes += FormsAuthentication.HashPasswordForStoringInConfigFile(hashes, "md5");
-        Assert.True(rsa.VerifyData(Encoding.ASCII.GetBytes(hashes), "SHA1", System.Convert.FromBase64String(signature)));
+        Assert.True(rsa.VerifyData(Encoding.ASCII.GetBytes(hashes), "SHA1", Convert.FromBase64String(signature)));
         // Verify holds the product's own public key: a signature from any other key is refused, as is a broken one.
-        Assert.False(checker.Verify("user", "1", "5", "usb", signature));
-        Assert.False(checker.Verify("user", "1", "5", "usb", "x"));
+        Assert.Contains("verified by the embedded key: False\n", page);
+        Assert.False(new UsbKeyAuth.LicenseChecker().Verify("user", "1", "5", "usb", "x"));
+    }
+
+    [Fact]
+    public void CheckUserIdComparesTheKeyWithTheLicence()
+    {
         var db = (UsbKeyAuth.DataBase)FormatterServices.GetUninitializedObject(typeof(UsbKeyAuth.DataBase));
         Assert.True(db.checkUserId("usb", "usb"));
         Assert.False(db.checkUserId("usb", "other"));
-    }
-}
-
-// Signs inside an ASP.NET site, where LicenseChecker finds its key file.
-public class SiteSigner : System.MarshalByRefObject
-{
-    public string Sign(string userName, string userId, string userCount, string usbId)
-    {
-        HttpContext.Current = new HttpContext(new SimpleWorkerRequest("default.aspx", "", new StringWriter()));
-        return new UsbKeyAuth.LicenseChecker().Sign(userName, userId, userCount, usbId);
     }
 }
