@@ -165,9 +165,11 @@ namespace LinqToSqLite {
                             length = this.VisitExpression(mc.Arguments[1]);
                         }
                         else {
-                            length = this.VisitExpression(Expression.Constant(-1));
+                            length = this.VisitExpression(Expression.Constant(int.MaxValue));
                         }
-                        SqlExpression[] @params = new[] { this.VisitExpression(mc.Object), this.VisitExpression(mc.Arguments[0]), length };
+                        // substr counts from 1, Substring from 0
+                        SqlExpression start = new SqlBinary(SqlNodeType.Add, typeof(int), this.typeProvider.From(typeof(int)), this.VisitExpression(mc.Arguments[0]), this.VisitExpression(Expression.Constant(1)));
+                        SqlExpression[] @params = new[] { this.VisitExpression(mc.Object), start, length };
                         return new SqlFunctionCall(type, this.typeProvider.From(type), "substr", @params, dominatingExpression);
                     case "IndexOf":
                         Type returnType = mc.Method.ReturnType;
