@@ -93,6 +93,9 @@ public class WebTests
         SignIn();
         Sql("delete from a_XX");
         Assert.StartsWith("302 /\n", Get("exit.aspx"));
+        string signIn = Get("");
+        Assert.StartsWith("200", signIn);
+        Assert.Contains("<form method=\"post\" action=\"default.aspx\">", signIn);
         Assert.Equal("127.0.0.1 exit", Scalar("select IP || ' ' || lb from a_XX where xm='web'"));
         Assert.StartsWith("302 /default.aspx", Get("index.aspx"));
     }

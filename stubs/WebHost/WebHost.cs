@@ -41,22 +41,31 @@ public class WebHost : MarshalByRefObject
     class Request : SimpleWorkerRequest
     {
         readonly HttpListenerContext context;
+        readonly string path;
         readonly byte[] body;
 
         public Request(HttpListenerContext context)
-            : base(context.Request.Url.AbsolutePath.TrimStart('/'), context.Request.Url.Query.TrimStart('?'), null)
+            : base(PathOf(context).TrimStart('/'), context.Request.Url.Query.TrimStart('?'), null)
         {
             this.context = context;
+            path = PathOf(context);
             var data = new MemoryStream();
             context.Request.InputStream.CopyTo(data);
             body = data.ToArray();
         }
 
+        // A folder (a path ending in /) is served by its default page, as xsp4 does.
+        static string PathOf(HttpListenerContext context)
+        {
+            string path = context.Request.Url.AbsolutePath;
+            return path.EndsWith("/") ? path + "default.aspx" : path;
+        }
+
         public override string GetHttpVerbName() { return context.Request.HttpMethod; }
-        public override string GetUriPath() { return context.Request.Url.AbsolutePath; }
-        public override string GetFilePath() { return context.Request.Url.AbsolutePath; }
+        public override string GetUriPath() { return path; }
+        public override string GetFilePath() { return path; }
         public override string GetPathInfo() { return ""; }
-        public override string GetFilePathTranslated() { return Path.Combine(HttpRuntime.AppDomainAppPath, context.Request.Url.AbsolutePath.TrimStart('/')); }
+        public override string GetFilePathTranslated() { return Path.Combine(HttpRuntime.AppDomainAppPath, path.TrimStart('/')); }
         public override string GetRawUrl() { return context.Request.RawUrl; }
         public override string GetRemoteAddress() { return context.Request.RemoteEndPoint.Address.ToString(); }
         public override string GetKnownRequestHeader(int index) { return context.Request.Headers[GetKnownRequestHeaderName(index)]; }
