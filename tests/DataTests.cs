@@ -33,8 +33,13 @@ public class DataTests
     [Fact]
     public void WrongStatementIsASqlExceptionWithTheSqliteText()
     {
-        var e = Assert.Throws<SqlException>(() => new pelvetor.fenmetec.database().ExecuteSQL("selec 1"));
+        var db = new pelvetor.fenmetec.database();
+        var e = Assert.Throws<SqlException>(() => db.ExecuteSQL("selec 1"));
         Assert.Contains("syntax error", e.Message);
+        // A failed statement closes the connection, so the next ones on the same object run.
+        Assert.Throws<SqlException>(() => db.GetFirstField("selec 1"));
+        Assert.Throws<SqlException>(() => db.InsertRecord("b_QX", new string[,] { { "nosuch", "1" } }));
+        Assert.Equal("", db.GetFirstField("select ym from b_QX where ID='none'"));
     }
 
     [Fact]

@@ -77,12 +77,18 @@ namespace pelvetor.fenmetec
 			SqlCommand ExecuteSQLCom=new SqlCommand(SQL,Conn);
 			//打开数据库连接
 			Conn.Open();
-			//执行数据库操作命令
-			ExecuteSQLCom.ExecuteNonQuery();
-			//关闭数据库连接
-			Conn.Close();
-			//释放数据库命令对象
-			ExecuteSQLCom.Dispose();
+			try
+			{
+				//执行数据库操作命令
+				ExecuteSQLCom.ExecuteNonQuery();
+			}
+			finally
+			{
+				//关闭数据库连接
+				Conn.Close();
+				//释放数据库命令对象
+				ExecuteSQLCom.Dispose();
+			}
 		}
 		/// <summary>
 		/// 该函数功能：中根据数据库查询命令返回查询的第一个字段的值
@@ -95,16 +101,22 @@ namespace pelvetor.fenmetec
 			SqlCommand ExecuteSQLCom=new SqlCommand(SQL,Conn);
 			//打开数据库连接
 			Conn.Open();
-			//执行数据库操作命令
-			SqlDataReader DataReader=ExecuteSQLCom.ExecuteReader();
-			if(DataReader.Read())
-				oRe=DataReader[0];
-			else
-				oRe="";
-			//关闭数据库连接
-			Conn.Close();
-			//释放数据库命令对象
-			ExecuteSQLCom.Dispose();
+			try
+			{
+				//执行数据库操作命令
+				SqlDataReader DataReader=ExecuteSQLCom.ExecuteReader();
+				if(DataReader.Read())
+					oRe=DataReader[0];
+				else
+					oRe="";
+			}
+			finally
+			{
+				//关闭数据库连接
+				Conn.Close();
+				//释放数据库命令对象
+				ExecuteSQLCom.Dispose();
+			}
 			return oRe;
 		}
 		/// <summary>
@@ -137,12 +149,18 @@ namespace pelvetor.fenmetec
 			SqlCommand ExecuteSQLCom=new SqlCommand(SQL,Conn);
 			//打开数据库连接
 			Conn.Open();
-			//执行数据库操作命令
-			ExecuteSQLCom.ExecuteNonQuery();
-			//关闭数据库连接
-			Conn.Close();
-			//释放数据库命令对象
-			ExecuteSQLCom.Dispose();
+			try
+			{
+				//执行数据库操作命令
+				ExecuteSQLCom.ExecuteNonQuery();
+			}
+			finally
+			{
+				//关闭数据库连接
+				Conn.Close();
+				//释放数据库命令对象
+				ExecuteSQLCom.Dispose();
+			}
 			return SQL;
 		}
 		///<summary>
@@ -170,12 +188,18 @@ namespace pelvetor.fenmetec
 			SqlCommand ExecuteSQLCom=new SqlCommand(SQL,Conn);
 			//打开数据库连接
 			Conn.Open();
-			//执行数据库操作命令
-			ExecuteSQLCom.ExecuteNonQuery();
-			//关闭数据库连接
-			Conn.Close();
-			//释放数据库命令对象
-			ExecuteSQLCom.Dispose();
+			try
+			{
+				//执行数据库操作命令
+				ExecuteSQLCom.ExecuteNonQuery();
+			}
+			finally
+			{
+				//关闭数据库连接
+				Conn.Close();
+				//释放数据库命令对象
+				ExecuteSQLCom.Dispose();
+			}
 		}
 
 		/// 删除b_QX表中指定年月和ID的记录。
@@ -190,12 +214,18 @@ namespace pelvetor.fenmetec
 			ExecuteSQLCom.Parameters.AddWithValue("@ID",(object)ID ?? "");
 			//打开数据库连接
 			Conn.Open();
-			//执行数据库操作命令
-			ExecuteSQLCom.ExecuteNonQuery();
-			//关闭数据库连接
-			Conn.Close();
-			//释放数据库命令对象
-			ExecuteSQLCom.Dispose();
+			try
+			{
+				//执行数据库操作命令
+				ExecuteSQLCom.ExecuteNonQuery();
+			}
+			finally
+			{
+				//关闭数据库连接
+				Conn.Close();
+				//释放数据库命令对象
+				ExecuteSQLCom.Dispose();
+			}
 		}
 
 		///<summary>
