@@ -19,17 +19,25 @@ public class LibraryTests
     public void IniFileReadsASectionAndWritesAKey()
     {
         string path = Path.GetTempFileName();
-        File.WriteAllText(path, "[a]\r\nk=1\r\n// note\r\n[b]\r\nk=2 // two\r\nm=3\r\n");
+        File.WriteAllText(path, "[a]\r\nk=1\r\n// note\r\n[b]\r\nk=2 // two\r\nm=3\r\nu=x?u=1\r\n");
         var ini = new pelvetor.IniFile(path);
         ini.ReadInfo("b");
         Assert.Equal("2", ini.GetVal("k"));
-        Assert.Equal(new[] { "k=2", "m=3" }, ini.GetArr());
+        Assert.Equal("x?u=1", ini.GetVal("u"));
+        Assert.Equal(new[] { "k=2", "m=3", "u=x?u=1" }, ini.GetArr());
         ini.WriteInfo("a");
         ini.SetVal("k", "9");
+        ini.SetVal("n", "4"); // a key that the node lacks is added to it, also to the last node
+        ini.WriteInfo("b");
+        ini.SetVal("k", "8");
+        ini.SetVal("p", "5");
         ini.ReadInfo("a");
         Assert.Equal("9", ini.GetVal("k"));
+        Assert.Equal("4", ini.GetVal("n"));
         ini.ReadInfo("b");
-        Assert.Equal("3", ini.GetVal("m"));
+        Assert.Equal(new[] { "k=8", "m=3", "u=x?u=1", "p=5" }, ini.GetArr());
+        Assert.Contains("// note", File.ReadAllText(path));
+        Assert.Contains("// two", File.ReadAllText(path));
         File.Delete(path);
     }
 

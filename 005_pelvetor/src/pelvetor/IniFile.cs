@@ -106,7 +106,7 @@ namespace pelvetor
             theText = theText.Trim();
             string[] str = theText.Split('\r');
             for (int i = 0; i < str.Length; i++)
-                if (str[i].IndexOf(KeyName + TextCodec.FromBase64Unicode("PQA=")) == 0) mRe = str[i].Replace(KeyName + TextCodec.FromBase64Unicode("PQA="), "");
+                if (str[i].IndexOf(KeyName + TextCodec.FromBase64Unicode("PQA=")) == 0) mRe = str[i].Substring((KeyName + TextCodec.FromBase64Unicode("PQA=")).Length);
             return mRe;
         }
         /// <summary>
@@ -151,57 +151,69 @@ namespace pelvetor
             string   tempFile = FileName+".bak";
             File.Copy(FileName, tempFile, true);  //备份原来的设置文件
             FileInfo fi = new FileInfo(tempFile); //新备份的文件
-            StreamReader txtr = fi.OpenText();
-            StreamWriter sw = new StreamWriter(FileName, false);
-
-            string cLine;//临时行
-            bool isNode = false;//是否为指定节点
-
-            while (true)
+            using (StreamReader txtr = fi.OpenText())
+            using (StreamWriter sw = new StreamWriter(FileName, false))
             {
-                cLine = txtr.ReadLine();
-                if (cLine == null) break;
-                cLine = cLine.Trim();
-                if (cLine == "")  //如果当前行空白则写入一空行
-                {
-                    sw.WriteLine();
-                    continue;
-                }
-                if (cLine.IndexOf(TextCodec.FromBase64Unicode("LwAvAA==")) == 0)
-                {
-                    sw.WriteLine();
-                    continue;
-                }
-                //// 处理注释中的数据
-                if (cLine.IndexOf(TextCodec.FromBase64Unicode("LwAvAA==")) > 0)
-                {
-                    cLine.Replace(TextCodec.FromBase64Unicode("LwAvAA=="), TextCodec.FromBase64Unicode("DQA="));
-                    for (int i = 1; i < cLine.Split('\r').Length; i++)
-                        sw.WriteLine(cLine.Split('\r')[i]);
-                    cLine = cLine.Split('\r')[0];
-                    cLine.Trim();
-                }
+                string cLine;//临时行
+                bool isNode = false;//是否为指定节点
+                bool isSet = false;//是否已写入键值
 
-                //新节点开始
-
-                if (cLine[0] == '[')
+                while (true)
                 {
-                    if (cLine == TextCodec.FromBase64Unicode("WwA=") + wNode + TextCodec.FromBase64Unicode("XQA="))
-                        isNode = true;
-                    else isNode = false;
-                    sw.WriteLine(cLine);
+                    cLine = txtr.ReadLine();
+                    if (cLine == null) break;
+                    cLine = cLine.Trim();
+                    if (cLine == "")  //如果当前行空白则写入一空行
+                    {
+                        sw.WriteLine();
+                        continue;
+                    }
+                    if (cLine.IndexOf(TextCodec.FromBase64Unicode("LwAvAA==")) == 0)
+                    {
+                        sw.WriteLine(cLine);
+                        continue;
+                    }
+                    //// 处理注释中的数据
+                    if (cLine.IndexOf(TextCodec.FromBase64Unicode("LwAvAA==")) > 0)
+                    {
+                        cLine = cLine.Replace(TextCodec.FromBase64Unicode("LwAvAA=="), TextCodec.FromBase64Unicode("DQA="));
+                        for (int i = 1; i < cLine.Split('\r').Length; i++)
+                            sw.WriteLine(TextCodec.FromBase64Unicode("LwAvAA==") + cLine.Split('\r')[i]);
+                        cLine = cLine.Split('\r')[0];
+                        cLine = cLine.Trim();
+                    }
+
+                    //新节点开始
+
+                    if (cLine[0] == '[')
+                    {
+                        if (isNode && !isSet)  //该节点中没有此键，在节点末尾写入
+                        {
+                            sw.WriteLine(KeyName + TextCodec.FromBase64Unicode("PQA=") + KeyVal);
+                            isSet = true;
+                        }
+                        if (cLine == TextCodec.FromBase64Unicode("WwA=") + wNode + TextCodec.FromBase64Unicode("XQA="))
+                            isNode = true;
+                        else isNode = false;
+                        sw.WriteLine(cLine);
+                    }
+                    else if (cLine.IndexOf(KeyName + TextCodec.FromBase64Unicode("PQA=")) == 0 && isNode != false)
+                    {
+                        sw.WriteLine(KeyName + TextCodec.FromBase64Unicode("PQA=")  + KeyVal);
+                        isSet = true;
+                    }
+                    else 
+                        sw.WriteLine(cLine);
+                    
+                    
                 }
-                else if (cLine.IndexOf(KeyName + TextCodec.FromBase64Unicode("PQA=")) == 0 && isNode != false)
-                    sw.WriteLine(KeyName + TextCodec.FromBase64Unicode("PQA=")  + KeyVal);
-                else 
-                    sw.WriteLine(cLine);
-                
-                
+                if (isNode && !isSet)  //该节点在文件末尾且没有此键
+                    sw.WriteLine(KeyName + TextCodec.FromBase64Unicode("PQA=") + KeyVal);
+
+                // 释放对象
+                txtr.Close();
+                sw.Close();
             }
-
-            // 释放对象
-            txtr.Close();
-            sw.Close();
             File.Delete(tempFile);
         }
     }
