@@ -55,6 +55,7 @@ public class LibraryTests
     {
         Assert.Equal("'O''Brien'", pelvetor.fenmetec.common.SqlEncode("O'Brien"));
         Assert.Equal("ab", pelvetor.fenmetec.common.QueryEncode("a;' b|"));
+        Assert.Equal("ab", pelvetor.fenmetec.common.QueryEncode("a%20b"));
         Assert.Equal("a<br>\nb", pelvetor.fenmetec.common.LongTextEncode("a\r\nb"));
         Assert.True(pelvetor.fenmetec.common.CharsCheck("abc"));
         Assert.False(pelvetor.fenmetec.common.CharsCheck("abc1"));

@@ -30,7 +30,7 @@ namespace pelvetor.fenmetec
 			string str = TheStr.Replace(",", "");
 			str = str.Replace("&", "");
 			str = str.Replace(" ", "");
-			str = str.Replace("20%", "");
+			str = str.Replace("%20", "");
 			str = str.Replace("\'", "");
 			str = str.Replace("\"", "");
 			str = str.Replace(";", "");
