@@ -82,6 +82,8 @@ public class WebTests
         Assert.StartsWith("200", Get("kh/KhList.aspx"));
         Assert.StartsWith("200", Get("jkd/jkd.aspx"));
         Assert.Contains("value=\"3\"", Get("contract/HtDetail.aspx?htdetail_id=3"));
+        // Without its optional keys the print page goes on to its queries (which fail on their given strings).
+        Assert.DoesNotContain("NullReferenceException", Get("kh/khprint.aspx"));
         for (int i = 0; i < 23; i++) Sql("insert into ht_ht(htmc) values('c" + i + "')");
         Assert.StartsWith("302 /default.aspx", Get("setting/DeptList.aspx"));
         Sql("delete from ht_ht");

@@ -11,7 +11,7 @@ namespace Sydario.extjs.docs.contract
 {
     public partial class HtDetail : System.Web.UI.Page
     {
-        public static string htDetailID { get; set; }
+        public string htDetailID { get; set; }
 
         protected void Page_Load(object sender, EventArgs e)
         {

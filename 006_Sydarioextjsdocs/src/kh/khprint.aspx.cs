@@ -61,9 +61,9 @@ namespace Sydario.extjs.docs.kh
             int khidValue;
             khid = int.TryParse(khid, out khidValue) ? khidValue.ToString() : "0";
             string showkh = au.ns("MQA=");
-            string xghT = Request[au.ns("eABnAGgAdAA=")].ToString();
-            string xgxm = Request[au.ns("eABnAHgAbQA=")].ToString();
-            string khlxr = Request[au.ns("bAB4AHIA")].ToString();
+            string xghT = Request[au.ns("eABnAGgAdAA=")];
+            string xgxm = Request[au.ns("eABnAHgAbQA=")];
+            string khlxr = Request[au.ns("bAB4AHIA")];
             p0.Visible = false;
             p1.Visible = false;
             p2.Visible = false;
