@@ -86,6 +86,8 @@ public class LinqToSqLiteTests
         Assert.Equal("bc", run(Expression.Call(text, "Substring", null, Expression.Constant(2), Expression.Constant(2))));
         Assert.Equal("def ", run(Expression.Call(text, "Substring", null, Expression.Constant(4))));
         Assert.Equal(8, run(Expression.Property(text, "Length")));
+        Assert.Equal(2, run(Expression.Call(text, "IndexOf", null, Expression.Constant("bc"))));
+        Assert.Equal(-1, run(Expression.Call(text, "IndexOf", null, Expression.Constant("x"))));
         Assert.Equal("abcdef", run(Expression.Call(text, "Trim", null)));
         Assert.Equal(" axcdef ", run(Expression.Call(text, "Replace", null, Expression.Constant("b"), Expression.Constant("x"))));
         Assert.Equal(2024, run(Expression.Property(day, "Year")));

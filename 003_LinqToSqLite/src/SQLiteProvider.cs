@@ -175,10 +175,12 @@ namespace LinqToSqLite
                 this.Log.WriteLine(commandText);
                 this.Log.WriteLine();
             }
-            IDbCommand command = connection.CreateCommand();
-            command.Transaction = transaction;
-            command.CommandText = commandText;
-            command.ExecuteNonQuery();
+            using (IDbCommand command = connection.CreateCommand())
+            {
+                command.Transaction = transaction;
+                command.CommandText = commandText;
+                command.ExecuteNonQuery();
+            }
         }
 
         static string GetDatabaseName(string connectionString)

@@ -127,16 +127,16 @@ namespace LinqToSqLite {
                 Type integerType = typeof(int);
                 ProviderType stringSqlType = this.typeProvider.From(typeof(string));
                 switch (expression.Member.Name) {
-                    // Cast as int not supported by SQLite
+                    // strftime gives text, which SQLite never finds equal to a number: adding 0 makes it one
                     case "Year":
                         SqlExpression year = this.VisitExpression(Expression.Constant("%Y"));
-                        return new SqlFunctionCall(integerType, stringSqlType, "strftime", new SqlExpression[] { year, this.VisitExpression(expression.Expression) }, dominatingExpression);
+                        return new SqlBinary(SqlNodeType.Add, integerType, this.typeProvider.From(integerType), new SqlFunctionCall(integerType, stringSqlType, "strftime", new SqlExpression[] { year, this.VisitExpression(expression.Expression) }, dominatingExpression), this.VisitExpression(Expression.Constant(0)));
                     case "Month":
                         SqlExpression month = this.VisitExpression(Expression.Constant("%m"));
-                        return new SqlFunctionCall(integerType, stringSqlType, "strftime", new SqlExpression[] { month, this.VisitExpression(expression.Expression) }, dominatingExpression);
+                        return new SqlBinary(SqlNodeType.Add, integerType, this.typeProvider.From(integerType), new SqlFunctionCall(integerType, stringSqlType, "strftime", new SqlExpression[] { month, this.VisitExpression(expression.Expression) }, dominatingExpression), this.VisitExpression(Expression.Constant(0)));
                     case "Day":
                         SqlExpression day = this.VisitExpression(Expression.Constant("%d"));
-                        return new SqlFunctionCall(integerType, stringSqlType, "strftime", new SqlExpression[] { day, this.VisitExpression(expression.Expression) }, dominatingExpression);
+                        return new SqlBinary(SqlNodeType.Add, integerType, this.typeProvider.From(integerType), new SqlFunctionCall(integerType, stringSqlType, "strftime", new SqlExpression[] { day, this.VisitExpression(expression.Expression) }, dominatingExpression), this.VisitExpression(Expression.Constant(0)));
                     case "Date":
                         Type dateTimeType = typeof(DateTime);
                         ProviderType dateTimeSqlType = this.typeProvider.From(dateTimeType);
@@ -145,7 +145,7 @@ namespace LinqToSqLite {
                 }
             }
             else if (expression.Expression.Type == typeof(string)) {
-                Type type = typeof(string);
+                Type type = typeof(int);
                 ProviderType sqlType = this.typeProvider.From(type);
                 switch (expression.Member.Name) {
                     case "Length":
@@ -176,7 +176,9 @@ namespace LinqToSqLite {
                         List<SqlExpression> arguments = new List<SqlExpression>();
                         arguments.Add(this.VisitExpression(mc.Object));
                         arguments.Add(this.VisitExpression(mc.Arguments[0]));
-                        return new SqlFunctionCall(returnType, this.typeProvider.From(returnType), "charindex", arguments, dominatingExpression);
+                        // instr counts from 1 and gives 0 for no match, IndexOf from 0 and -1
+                        SqlExpression position = new SqlFunctionCall(returnType, this.typeProvider.From(returnType), "instr", arguments, dominatingExpression);
+                        return new SqlBinary(SqlNodeType.Sub, returnType, this.typeProvider.From(returnType), position, this.VisitExpression(Expression.Constant(1)));
                     case "Trim":
                         Type returnTypeTrim = mc.Method.ReturnType;
                         SqlExpression[] trimParams = new[] { this.VisitExpression(mc.Object) };
