@@ -47,6 +47,9 @@ public class DataTests
     {
         var db = new UsbKeyAuth.DataBaseFactory();
         Assert.Equal("127.0.0.1,1433", db.SqlServer);
+        Assert.NotSame(db.GetConnection(), new UsbKeyAuth.DataBaseFactory().GetConnection());
+        // The server refuses an empty value; the connection is closed again for the next statement.
+        Assert.Throws<SqlException>(() => db.InsertRecord(new string[,] { { "id", "" } }, "ht_lb"));
         db.ExecuteSQL("delete from ht_lb");
         db.InsertRecord(new string[,] { { "id", "'5'" }, { "lb", "'it''s'" } }, "ht_lb");
         db.UpdateRecord(new string[,] { { "lb", "'sale'" } }, "ht_lb", "id=5");

@@ -75,6 +75,10 @@ public class LibraryTests
         File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/UsbKeyTool/bin/Debug/net48/UsbKeyTool.exe"), tool, true);
         Assert.Equal("pid=7 pin=1234\n" + tool, new UsbKeyAuth.UsbKey().HelloWorld("7", "1234"));
         Assert.Equal("no pin" + tool, new UsbKeyAuth.UsbKey().HelloWorld("7", ""));
+        // A tool's error output is read alongside its output, so a long one does not stall it.
+        var run = System.Threading.Tasks.Task.Run(() => new UsbKeyAuth.UsbKey().StartProcess("sh", "", "-c \"yes e | head -c 100000 >&2; echo out\""));
+        Assert.True(run.Wait(20000));
+        Assert.Equal("out\ne", run.Result);
     }
 
     [Fact]
@@ -113,6 +117,7 @@ public class LibraryTests
         Assert.Contains("ini: server 127.0.0.1, keys server=127.0.0.1,port=1434\n", page);
         Assert.Contains("database: Insert Into [ht_lb](id,lb) Values(5,'sale'), rows 1, lb rent\n", page);
         Assert.Contains("factory: server 127.0.0.1,1433, lb lease\n", page);
+        Assert.Contains("factory list from dic/lb.txt: rent,sale,lease\n", page);
         Assert.Contains("usb key: pid=7 pin=1234\n", page);
         Assert.Contains("md5: 202CB962AC59075B964B07152D234B70, user id: ", page);
         Assert.Contains("list from dic/khzdy.cs: khzdy1,khzdy2,khzdy3,khzdy4,khzdy5\n", page);

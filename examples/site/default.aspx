@@ -1,7 +1,7 @@
 <%@ Page Language="C#" %>
 <%-- Example of the libraries, one block each: 005 IniFile, 001 database and 004 DataBaseFactory (on the SQL Server
-     replacement, settings in web.config and ../ini/setup.cs), 002 common (lists bound from dic/, styles from setup/,
-     custom fields from dic/), 004 LicenseChecker (signs with the private key file SP.txt that the caller puts in this
+     replacement, settings in web.config and ../ini/setup.cs; a word list from dic/lb.txt), 002 common (lists bound
+     from dic/, styles from setup/, custom fields from dic/), 004 LicenseChecker (signs with the private key file SP.txt that the caller puts in this
      folder), 004 UsbKey (the key reader tool bin/test2.exe) and 007 WooUserReg. --%>
 <script runat="server">
 void Page_Load(object sender, EventArgs e)
@@ -27,6 +27,7 @@ void Page_Load(object sender, EventArgs e)
     factory.UpdateRecord(new string[,] { { "lb", "'lease'" } }, "ht_lb", "id=5");
     Response.Write("factory: server " + factory.SqlServer + ", lb " + factory.ReturnSQL("select lb from ht_lb") + "\n");
     factory.ExecuteSQL("delete from ht_lb");
+    Response.Write("factory list from dic/lb.txt: " + string.Join(",", UsbKeyAuth.DataBaseFactory.GetDic("dic/lb.txt")) + "\n");
 
     var common = new pelvetor.fenmetec.common();
     var list = new DropDownList();

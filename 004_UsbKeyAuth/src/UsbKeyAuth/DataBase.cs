@@ -43,7 +43,8 @@ namespace UsbKeyAuth
         private void CreateInstance()
         {
             string xlspath = StringHelper.DecodeBase64("QQBwAHAAXwBEAGEAdABhAFwARABhAHQAYQBzAG8AdQByAGMAZQAuAGQAbABsADsASgBlAHQAIABPAEwARQBEAEIAOgBkAGEAdABhAGIAYQBzAGUAIABQAGEAcwBzAHcAbwByAGQAPQB3AG8AbwByAGkAYwBoAH4AIQBAACMAJAAlAA==");
-            connStr = StringHelper.DecodeBase64("UAByAG8AdgBpAGQAZQByAD0ATQBpAGMAcgBvAHMAbwBmAHQALgBKAGUAdAAuAE8ATABFAEQAQgAuADQALgAwADsARABhAHQAYQAgAFMAbwB1AHIAYwBlAD0A") + HttpContext.Current.Request.PhysicalApplicationPath + xlspath;
+            if (this.fName == null) // with an ini file, ParInit has built the connection string
+                connStr = StringHelper.DecodeBase64("UAByAG8AdgBpAGQAZQByAD0ATQBpAGMAcgBvAHMAbwBmAHQALgBKAGUAdAAuAE8ATABFAEQAQgAuADQALgAwADsARABhAHQAYQAgAFMAbwB1AHIAYwBlAD0A") + HttpContext.Current.Request.PhysicalApplicationPath + xlspath;
             this.Conn = new OleDbConnection(connStr);
             this.Comd = new OleDbCommand("", this.Conn);
         }
@@ -64,13 +65,20 @@ namespace UsbKeyAuth
         {
             this.Comd.CommandType = CommandType.StoredProcedure;
             this.Comd.CommandText = StringHelper.DecodeBase64("");
-            this.Comd.Parameters.Add(new SqlParameter(StringHelper.DecodeBase64("QABpAGQA"), SqlDbType.BigInt, 0, ParameterDirection.Output, false, 0, 0, StringHelper.DecodeBase64("SQBEAA=="), DataRowVersion.Default, null));
+            this.Comd.Parameters.Add(new OleDbParameter(StringHelper.DecodeBase64("QABpAGQA"), OleDbType.BigInt, 0, ParameterDirection.Output, false, 0, 0, StringHelper.DecodeBase64("SQBEAA=="), DataRowVersion.Default, null));
+            long num;
             this.Conn.Open();
-            this.Comd.ExecuteNonQuery();
-            long num = (long)this.Comd.Parameters[StringHelper.DecodeBase64("QABpAGQA")].Value;
-            this.Comd.Parameters.Clear();
-            this.Comd.CommandType = CommandType.Text;
-            this.Conn.Close();
+            try
+            {
+                this.Comd.ExecuteNonQuery();
+                num = (long)this.Comd.Parameters[StringHelper.DecodeBase64("QABpAGQA")].Value;
+            }
+            finally
+            {
+                this.Comd.Parameters.Clear();
+                this.Comd.CommandType = CommandType.Text;
+                this.Conn.Close();
+            }
             return num;
         }
 
@@ -78,8 +86,14 @@ namespace UsbKeyAuth
         {
             this.Comd.CommandText = SQL;
             this.Conn.Open();
-            this.Comd.ExecuteNonQuery();
-            this.Conn.Close();
+            try
+            {
+                this.Comd.ExecuteNonQuery();
+            }
+            finally
+            {
+                this.Conn.Close();
+            }
         }
 
         public void FillDataSet(DataSet Ds, string SQL)
@@ -116,7 +130,7 @@ namespace UsbKeyAuth
             StreamReader reader = new StreamReader(HttpContext.Current.Server.MapPath(StringHelper.DecodeBase64("") + FileName));
             string str = reader.ReadToEnd();
             reader.Close();
-            return str.Trim().Split(new char[] { '\r' });
+            return str.Trim().Split(new string[] { "\r\n" }, StringSplitOptions.None);
         }
 
         public void InsertRecord(string[,] arr, string TableName)
@@ -144,8 +158,14 @@ namespace UsbKeyAuth
 
             this.Comd.CommandText = sTemp;
             this.Conn.Open();
-            this.Comd.ExecuteNonQuery();
-            this.Conn.Close();
+            try
+            {
+                this.Comd.ExecuteNonQuery();
+            }
+            finally
+            {
+                this.Conn.Close();
+            }
         }
 
         private void ParInit()
@@ -164,7 +184,7 @@ namespace UsbKeyAuth
         private string ReSQLKeyChar(string str)
         {
             string s = str.Replace(StringHelper.DecodeBase64("JwA="), StringHelper.DecodeBase64("JwAnAA=="));
-            if (s[0] == '\'')
+            if (s.Length > 0 && s[0] == '\'')
             {
                 s = s.Remove(0, 1);
                 s = s.Substring(0, s.Length - 1);
@@ -177,12 +197,18 @@ namespace UsbKeyAuth
             string str = "";
             this.Comd.CommandText = SQL;
             this.Conn.Open();
-            this.Dr = this.Comd.ExecuteReader();
-            if (this.Dr.Read())
+            try
             {
-                str = this.Dr[0].ToString();
+                this.Dr = this.Comd.ExecuteReader();
+                if (this.Dr.Read())
+                {
+                    str = this.Dr[0].ToString();
+                }
             }
-            this.Conn.Close();
+            finally
+            {
+                this.Conn.Close();
+            }
             return str;
         }
 
@@ -197,8 +223,14 @@ namespace UsbKeyAuth
             }
             this.Comd.CommandText = sTemp + StringHelper.DecodeBase64("IABXAGgAZQByAGUAIAA=") + strWhere;
             this.Conn.Open();
-            this.Comd.ExecuteNonQuery();
-            this.Conn.Close();
+            try
+            {
+                this.Comd.ExecuteNonQuery();
+            }
+            finally
+            {
+                this.Conn.Close();
+            }
         }
 
 

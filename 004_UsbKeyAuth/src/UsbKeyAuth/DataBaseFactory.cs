@@ -9,8 +9,8 @@ namespace UsbKeyAuth
 {
     public class DataBaseFactory
     {
-        private static SqlCommand Comd;
-        private static SqlConnection Conn;
+        private SqlCommand Comd;
+        private SqlConnection Conn;
         private string connStr;
         private SqlDataAdapter Da;
         private SqlDataReader Dr;
@@ -55,8 +55,14 @@ namespace UsbKeyAuth
         {
             Comd.CommandText = SQL;
             Conn.Open();
-            Comd.ExecuteNonQuery();
-            Conn.Close();
+            try
+            {
+                Comd.ExecuteNonQuery();
+            }
+            finally
+            {
+                Conn.Close();
+            }
         }
 
         public void FillDataSet(DataSet Ds, string SQL)
@@ -100,7 +106,7 @@ namespace UsbKeyAuth
             StreamReader reader = new StreamReader(HttpContext.Current.Server.MapPath(StringHelper.DecodeBase64("") + FileName));
             string str = reader.ReadToEnd();
             reader.Close();
-            return str.Trim().Split(new char[] { '\r' });
+            return str.Trim().Split(new string[] { "\r\n" }, StringSplitOptions.None);
         }
 
         public void InsertRecord(string[,] arr, string TableName)
@@ -127,8 +133,14 @@ namespace UsbKeyAuth
 
             Comd.CommandText = sTemp;
             Conn.Open();
-            Comd.ExecuteNonQuery();
-            Conn.Close();
+            try
+            {
+                Comd.ExecuteNonQuery();
+            }
+            finally
+            {
+                Conn.Close();
+            }
         }
 
         private void ParInit()
@@ -146,7 +158,7 @@ namespace UsbKeyAuth
         private string ReSQLKeyChar(string str)
         {
             string s = str.Replace(StringHelper.DecodeBase64("JwA="), StringHelper.DecodeBase64("JwAnAA=="));
-            if (s[0] == '\'')
+            if (s.Length > 0 && s[0] == '\'')
             {
                 s = s.Remove(0, 1);
                 s = s.Substring(0, s.Length - 1);
@@ -159,12 +171,18 @@ namespace UsbKeyAuth
             string str = "";
             Comd.CommandText = SQL;
             Conn.Open();
-            this.Dr = Comd.ExecuteReader();
-            if (this.Dr.Read())
+            try
             {
-                str = this.Dr[0].ToString();
+                this.Dr = Comd.ExecuteReader();
+                if (this.Dr.Read())
+                {
+                    str = this.Dr[0].ToString();
+                }
             }
-            Conn.Close();
+            finally
+            {
+                Conn.Close();
+            }
             return str;
         }
 
@@ -180,8 +198,14 @@ namespace UsbKeyAuth
 
             Comd.CommandText = sTemp + StringHelper.DecodeBase64("IABXAGgAZQByAGUAIAA=") + strWhere;
             Conn.Open();
-            Comd.ExecuteNonQuery();
-            Conn.Close();
+            try
+            {
+                Comd.ExecuteNonQuery();
+            }
+            finally
+            {
+                Conn.Close();
+            }
         }
 
         public string AccName { get => this.pAC; }

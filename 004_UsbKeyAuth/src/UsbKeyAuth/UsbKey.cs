@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Web;
 using System.Reflection;
+using System.Threading.Tasks;
 
 namespace UsbKeyAuth
 {
@@ -38,21 +39,24 @@ namespace UsbKeyAuth
             string str7 = "";
             try
             {
-                Process process = new Process();
-                ProcessStartInfo startInfo = new ProcessStartInfo(file, args);
-                startInfo.WorkingDirectory = workdirectory;
-                process.StartInfo = startInfo;
-                process.StartInfo.UseShellExecute = false;
-                process.StartInfo.RedirectStandardOutput = true;
-                process.StartInfo.RedirectStandardError = true;
-                process.Start();
-                StreamReader standardOutput = process.StandardOutput;
-                StreamReader standardError = process.StandardError;
-                string str5 = standardOutput.ReadToEnd();
-                string str6 = standardError.ReadLine();
-                process.WaitForExit();
+                using (Process process = new Process())
+                {
+                    ProcessStartInfo startInfo = new ProcessStartInfo(file, args);
+                    startInfo.WorkingDirectory = workdirectory;
+                    process.StartInfo = startInfo;
+                    process.StartInfo.UseShellExecute = false;
+                    process.StartInfo.RedirectStandardOutput = true;
+                    process.StartInfo.RedirectStandardError = true;
+                    process.Start();
+                    StreamReader standardOutput = process.StandardOutput;
+                    StreamReader standardError = process.StandardError;
+                    Task<string> error = standardError.ReadToEndAsync(); // both streams are read at once, so that neither pipe fills and stalls the tool
+                    string str5 = standardOutput.ReadToEnd();
+                    string str6 = new StringReader(error.Result).ReadLine();
+                    process.WaitForExit();
 
-                return str5 + str6;
+                    return str5 + str6;
+                }
             }
             catch (Exception exception)
             {
