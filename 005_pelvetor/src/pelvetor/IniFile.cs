@@ -157,6 +157,7 @@ namespace pelvetor
                 string cLine;//临时行
                 bool isNode = false;//是否为指定节点
                 bool isSet = false;//是否已写入键值
+                string keyLine = KeyName + TextCodec.FromBase64Unicode("PQA=") + KeyVal;//要写入的行
 
                 while (true)
                 {
@@ -189,7 +190,7 @@ namespace pelvetor
                     {
                         if (isNode && !isSet)  //该节点中没有此键，在节点末尾写入
                         {
-                            sw.WriteLine(KeyName + TextCodec.FromBase64Unicode("PQA=") + KeyVal);
+                            sw.WriteLine(keyLine);
                             isSet = true;
                         }
                         if (cLine == TextCodec.FromBase64Unicode("WwA=") + wNode + TextCodec.FromBase64Unicode("XQA="))
@@ -199,7 +200,7 @@ namespace pelvetor
                     }
                     else if (cLine.IndexOf(KeyName + TextCodec.FromBase64Unicode("PQA=")) == 0 && isNode != false)
                     {
-                        sw.WriteLine(KeyName + TextCodec.FromBase64Unicode("PQA=")  + KeyVal);
+                        sw.WriteLine(keyLine);
                         isSet = true;
                     }
                     else 
@@ -208,7 +209,7 @@ namespace pelvetor
                     
                 }
                 if (isNode && !isSet)  //该节点在文件末尾且没有此键
-                    sw.WriteLine(KeyName + TextCodec.FromBase64Unicode("PQA=") + KeyVal);
+                    sw.WriteLine(keyLine);
 
                 // 释放对象
                 txtr.Close();
