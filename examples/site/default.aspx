@@ -1,8 +1,8 @@
 <%@ Page Language="C#" %>
 <%-- Example of the libraries, one block each: 005 IniFile, 001 database and 004 DataBaseFactory (on the SQL Server
      replacement, settings in web.config and ../ini/setup.cs; a word list from dic/lb.txt), 002 common (lists bound
-     from dic/, styles from setup/, custom fields from dic/), 004 LicenseChecker (signs with the private key file SP.txt that the caller puts in this
-     folder), 004 UsbKey (the key reader tool bin/test2.exe) and 007 WooUserReg. --%>
+     from dic/, styles from setup/, custom fields from dic/), 004 LicenseChecker (signs with the private key file
+     SP.txt that the caller puts in this folder), 004 UsbKey (the key reader tool bin/test2.exe) and 007 WooUserReg. --%>
 <script runat="server">
 void Page_Load(object sender, EventArgs e)
 {
