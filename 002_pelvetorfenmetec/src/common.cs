@@ -14,8 +14,7 @@ namespace pelvetor.fenmetec
 
 		public static string InputEncode(string TheStr)
 		{
-			string str = HttpContext.Current.Server.HtmlEncode(TheStr.Trim());
-			return str;
+			return HttpContext.Current.Server.HtmlEncode(TheStr.Trim());
 		}
 
 		public static string SqlEncode(string TheStr)
@@ -40,8 +39,7 @@ namespace pelvetor.fenmetec
 
 		public static string LongTextEncode(string TheStr)
 		{
-			string str = TheStr.Replace("\r", "<br>");
-			return str;
+			return TheStr.Replace("\r", "<br>");
 		}
 
 		public static string Md5Encode(string TheStr)
@@ -58,7 +56,7 @@ namespace pelvetor.fenmetec
 			char[] chArray = TheStr.ToCharArray();
 			foreach (int num in chArray)
 			{
-				if ((((num < 0x41) || ((num > 0x5a) && (num < 0x61))) || ((num > 0x7a) && (num < 0x1388))) == true)
+				if ((num < 0x41) || ((num > 0x5a) && (num < 0x61)) || ((num > 0x7a) && (num < 0x1388)))
 				{
 					flag = false;
 					break;
@@ -73,7 +71,7 @@ namespace pelvetor.fenmetec
 			char[] chArray = TheStr.ToCharArray();
 			foreach (int num in chArray)
 			{
-				if (((((num < 0x30) || ((num > 0x39) && (num < 0x41))) || ((num > 0x5a) && (num < 0x61))) || ((num > 0x7a) && (num < 0x1388))) == true)
+				if ((num < 0x30) || ((num > 0x39) && (num < 0x41)) || ((num > 0x5a) && (num < 0x61)) || ((num > 0x7a) && (num < 0x1388)))
 				{
 					flag = false;
 					break;
