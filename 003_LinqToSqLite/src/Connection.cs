@@ -11,8 +11,7 @@ namespace LinqToSqLite {
             this.source = new SQLiteConnection(connectionString);
         }
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) {
-            SQLiteTransaction result = this.source.BeginTransaction(isolationLevel);
-            return result;
+            return this.source.BeginTransaction(isolationLevel);
         }
         public override void Close() {
             this.source.Close();

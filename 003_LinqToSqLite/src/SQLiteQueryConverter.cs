@@ -119,8 +119,8 @@ namespace LinqToSqLite {
             if (outerNode) {
                 return select;
             }
-            SqlNodeType elemementType = (this.typeProvider.From(select.Selection.ClrType).CanBeColumn) ? SqlNodeType.ScalarSubSelect : SqlNodeType.Element;
-            return this.sql.SubSelect(elemementType, select, sequence.Type);
+            SqlNodeType elementType = (this.typeProvider.From(select.Selection.ClrType).CanBeColumn) ? SqlNodeType.ScalarSubSelect : SqlNodeType.Element;
+            return this.sql.SubSelect(elementType, select, sequence.Type);
         }
         protected override SqlNode VisitMemberAccess(MemberExpression expression) {
             if (expression.Expression.Type == typeof(DateTime)) {
@@ -228,11 +228,11 @@ namespace LinqToSqLite {
                         return leftStr;
                     case "Replace":
                         Type returnTypeReplace = mc.Method.ReturnType;
-                        ProviderType returntypeReplaceProvider = this.typeProvider.From(returnTypeReplace);
-                        SqlExpression value1 = this.VisitExpression(mc.Object);
-                        SqlExpression value2 = this.VisitExpression(mc.Arguments[0]);
-                        SqlExpression value3 = this.VisitExpression(mc.Arguments[1]);
-                        return new SqlFunctionCall(returnTypeReplace, returntypeReplaceProvider, "Replace", new[] { value1, value2, value3 }, dominatingExpression);
+                        ProviderType returnTypeReplaceProvider = this.typeProvider.From(returnTypeReplace);
+                        SqlExpression text = this.VisitExpression(mc.Object);
+                        SqlExpression oldValue = this.VisitExpression(mc.Arguments[0]);
+                        SqlExpression newValue = this.VisitExpression(mc.Arguments[1]);
+                        return new SqlFunctionCall(returnTypeReplace, returnTypeReplaceProvider, "Replace", new[] { text, oldValue, newValue }, dominatingExpression);
                 }
             }
             return base.VisitMethodCall(mc);
