@@ -198,7 +198,7 @@ namespace pelvetor
                         else isNode = false;
                         sw.WriteLine(cLine);
                     }
-                    else if (cLine.IndexOf(KeyName + TextCodec.FromBase64Unicode("PQA=")) == 0 && isNode != false)
+                    else if (cLine.IndexOf(KeyName + TextCodec.FromBase64Unicode("PQA=")) == 0 && isNode)
                     {
                         sw.WriteLine(keyLine);
                         isSet = true;
