@@ -42,7 +42,7 @@ namespace Sydario.extjs.docs.kh
             var qw = PredicateBuilder.True<Kh_KH>();
             title = title.Replace(au.ns("IAA="), "");
             string[] arrKey = title.Split(Core.sep);
-            string titletop = arrKey[0].ToString();
+            string titletop = arrKey[0];
             if (title != "")
             {
                 if (arrKey.Length == 1)
@@ -110,9 +110,9 @@ namespace Sydario.extjs.docs.kh
                     }
                 }
             }
-            var kukuku = s.Kh_KH.Where(qw);
-            var a = kukuku.Select(w => new { kh_mc = w.Mc, kh_bh = w.Bh, kh_lb = w.Lb, kh_jlsj = w.Jlsj, kh_jlz = w.Jlz, gyszt = w.Gyszt, dz = w.Dz, yb = w.Yb, kh_dq = w.Dq, kh_dh = w.Dh, kh_wz = w.Wz, kh_fr = w.Fr, kh_zczj = w.Zczj, kh_khyh = w.Khyh, kh_zh = w.Zh, kh_lxr = w.Lxr, kh_yddh = w.Yddh, kh_lxrdh = w.Lxrdh, kh_cz = w.Cz, kh_lxrbm = w.Lxrbm, kh_lxremail = w.Lxremail });
-            GridView1.DataSource = a;
+            var customers = s.Kh_KH.Where(qw);
+            var rows = customers.Select(w => new { kh_mc = w.Mc, kh_bh = w.Bh, kh_lb = w.Lb, kh_jlsj = w.Jlsj, kh_jlz = w.Jlz, gyszt = w.Gyszt, dz = w.Dz, yb = w.Yb, kh_dq = w.Dq, kh_dh = w.Dh, kh_wz = w.Wz, kh_fr = w.Fr, kh_zczj = w.Zczj, kh_khyh = w.Khyh, kh_zh = w.Zh, kh_lxr = w.Lxr, kh_yddh = w.Yddh, kh_lxrdh = w.Lxrdh, kh_cz = w.Cz, kh_lxrbm = w.Lxrbm, kh_lxremail = w.Lxremail });
+            GridView1.DataSource = rows;
             this.GridView1.DataBind();
             s.Dispose();
         }

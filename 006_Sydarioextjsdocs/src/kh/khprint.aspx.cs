@@ -99,7 +99,7 @@ namespace Sydario.extjs.docs.kh
         public void displaykh()
         {
 
-            HtmlTableCell a;
+            HtmlTableCell cell;
             HtmlTableRow oRow = new HtmlTableRow();
             pelvetor.DataBase DB = new pelvetor.DataBase();
             System.Data.DataSet dst = new System.Data.DataSet();
@@ -119,7 +119,7 @@ namespace Sydario.extjs.docs.kh
                 //公司名称
                 if (dst.Tables[0].Rows[0][au.ns("bW")].ToString() == null || dst.Tables[0].Rows[0][au.ns("bW")].ToString() == "")
                 {
-                    lb_mc.Text = au.ns("ADAAMAAw"); ;
+                    lb_mc.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -128,7 +128,7 @@ namespace Sydario.extjs.docs.kh
                 //编号
                 if (dst.Tables[0].Rows[0][au.ns("YgBoAA==")].ToString() == null || dst.Tables[0].Rows[0][au.ns("YgBoAA==")].ToString() == "")
                 {
-                    lb_bh.Text = au.ns("ADAAMAAw"); ;
+                    lb_bh.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -137,7 +137,7 @@ namespace Sydario.extjs.docs.kh
                 //类别
                 if (dst.Tables[0].Rows[0][au.ns("bABiAA==")].ToString() == null || dst.Tables[0].Rows[0][au.ns("bABiAA==")].ToString() == "")
                 {
-                    lb_lb.Text = au.ns("ADAAMAAw"); ;
+                    lb_lb.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -146,7 +146,7 @@ namespace Sydario.extjs.docs.kh
                 //规模状态
                 if (dst.Tables[0].Rows[0][au.ns("ZwB5AHMAegB0AA==")].ToString() == null || dst.Tables[0].Rows[0][au.ns("ZwB5AHMAegB0AA==")].ToString() == "")
                 {
-                    lb_gyszt.Text = au.ns("ADAAMAAw"); ;
+                    lb_gyszt.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -155,7 +155,7 @@ namespace Sydario.extjs.docs.kh
                 //地址
                 if (dst.Tables[0].Rows[0][au.ns("ZAB6AA==")].ToString() == null || dst.Tables[0].Rows[0][au.ns("ZAB6AA==")].ToString() == "")
                 {
-                    lb_dz.Text = au.ns("ADAAMAAw"); ;
+                    lb_dz.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -164,7 +164,7 @@ namespace Sydario.extjs.docs.kh
                 //邮编
                 if (dst.Tables[0].Rows[0][au.ns("eQBiAA==")].ToString() == null || dst.Tables[0].Rows[0][au.ns("eQBiAA==")].ToString() == "")
                 {
-                    lb_yb.Text = au.ns("ADAAMAAw"); ;
+                    lb_yb.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -173,7 +173,7 @@ namespace Sydario.extjs.docs.kh
                 //地区
                 if (dst.Tables[0].Rows[0][au.ns("ZABxAA==")].ToString() == null || dst.Tables[0].Rows[0][au.ns("ZABxAA==")].ToString() == "")
                 {
-                    lb_dq.Text = au.ns("ADAAMAAw"); ;
+                    lb_dq.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -182,7 +182,7 @@ namespace Sydario.extjs.docs.kh
                 //国家
                 if (dst.Tables[0].Rows[0][au.ns("Z2o=")].ToString() == null || dst.Tables[0].Rows[0][au.ns("Z2o=")].ToString() == "")
                 {
-                    lb_gj.Text = au.ns("ADAAMAAw"); ;
+                    lb_gj.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -191,7 +191,7 @@ namespace Sydario.extjs.docs.kh
                 //Web主页
                 if (dst.Tables[0].Rows[0][au.ns("dwB6AA==")].ToString() == null || dst.Tables[0].Rows[0][au.ns("dwB6AA==")].ToString() == "")
                 {
-                    lb_wz.Text = au.ns("ADAAMAAw"); ;
+                    lb_wz.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -200,7 +200,7 @@ namespace Sydario.extjs.docs.kh
                 //法人
                 if (dst.Tables[0].Rows[0][au.ns("ZgByAA==")].ToString() == null || dst.Tables[0].Rows[0][au.ns("ZgByAA==")].ToString() == "")
                 {
-                    lb_fr.Text = au.ns("ADAAMAAw"); ;
+                    lb_fr.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -209,7 +209,7 @@ namespace Sydario.extjs.docs.kh
                 //注册资金
                 if (dst.Tables[0].Rows[0][au.ns("egBjAHoAagA=")].ToString() == null || dst.Tables[0].Rows[0][au.ns("egBjAHoAagA=")].ToString() == "")
                 {
-                    lb_zczj.Text = au.ns("ADAAMAAw"); ;
+                    lb_zczj.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -218,7 +218,7 @@ namespace Sydario.extjs.docs.kh
                 //开户银行
                 if (dst.Tables[0].Rows[0][au.ns("awBoAHkAaAA=")].ToString() == null || dst.Tables[0].Rows[0][au.ns("awBoAHkAaAA=")].ToString() == "")
                 {
-                    lb_khyh.Text = au.ns("ADAAMAAw"); ;
+                    lb_khyh.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -227,7 +227,7 @@ namespace Sydario.extjs.docs.kh
                 //帐号
                 if (dst.Tables[0].Rows[0][au.ns("egBoAA==")].ToString() == null || dst.Tables[0].Rows[0][au.ns("egBoAA==")].ToString() == "")
                 {
-                    lb_zh.Text = au.ns("ADAAMAAw"); ;
+                    lb_zh.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -236,7 +236,7 @@ namespace Sydario.extjs.docs.kh
                 //联系人
                 if (dst.Tables[0].Rows[0][au.ns("bAB4AHIA")].ToString() == null || dst.Tables[0].Rows[0][au.ns("bAB4AHIA")].ToString() == "")
                 {
-                    lb_lxr.Text = au.ns("ADAAMAAw"); ;
+                    lb_lxr.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -245,7 +245,7 @@ namespace Sydario.extjs.docs.kh
                 //联系人移动电话
                 if (dst.Tables[0].Rows[0][au.ns("eQBkAGQAaAA=")].ToString() == null || dst.Tables[0].Rows[0][au.ns("eQBkAGQAaAA=")].ToString() == "")
                 {
-                    lb_yddh.Text = au.ns("ADAAMAAw"); ;
+                    lb_yddh.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -254,7 +254,7 @@ namespace Sydario.extjs.docs.kh
                 //联系人电话
                 if (dst.Tables[0].Rows[0][au.ns("bAB4AHIAZABoAA==")].ToString() == null || dst.Tables[0].Rows[0][au.ns("bAB4AHIAZABoAA==")].ToString() == "")
                 {
-                    lb_lxrdh.Text = au.ns("ADAAMAAw"); ;
+                    lb_lxrdh.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -263,7 +263,7 @@ namespace Sydario.extjs.docs.kh
                 //备注
                 if (dst.Tables[0].Rows[0][au.ns("YwB6AA==")].ToString() == null || dst.Tables[0].Rows[0][au.ns("YwB6AA==")].ToString() == "")
                 {
-                    lb_cz.Text = au.ns("ADAAMAAw"); ;
+                    lb_cz.Text = au.ns("ADAAMAAw");
                 }
                 else
                 {
@@ -273,18 +273,18 @@ namespace Sydario.extjs.docs.kh
                 p0.Visible = true;
                 for (int i = 0; i < dst.Tables[0].Rows.Count; i++)
                 {
-                    a = new HtmlTableCell();
-                    a.Height = au.ns("YQB1AHQAbwA=" );
-                    a.Align = au.ns("bABlAGYAdAA=" );
+                    cell = new HtmlTableCell();
+                    cell.Height = au.ns("YQB1AHQAbwA=" );
+                    cell.Align = au.ns("bABlAGYAdAA=" );
                     if (dst.Tables[0].Rows[0][au.ns("")].ToString() == null || dst.Tables[0].Rows[0][au.ns("")].ToString() == "")
                     {
-                        a.InnerHtml = au.ns("");
+                        cell.InnerHtml = au.ns("");
                     }
                     else
                     {
-                        a.InnerHtml = HttpUtility.HtmlEncode(dst.Tables[0].Rows[0][au.ns("")].ToString()).Replace(au.ns("CgA=" ), au.ns("PABiAHIAPgA=" ));
+                        cell.InnerHtml = HttpUtility.HtmlEncode(dst.Tables[0].Rows[0][au.ns("")].ToString()).Replace(au.ns("CgA=" ), au.ns("PABiAHIAPgA=" ));
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     T0.Rows.Add(oRow);
                 }
                 DB.Dispose();
@@ -298,7 +298,7 @@ namespace Sydario.extjs.docs.kh
         public void displayxght()
         {
             p1.Visible = true;
-            HtmlTableCell a;
+            HtmlTableCell cell;
             HtmlTableRow oRow = new HtmlTableRow();
             pelvetor.DataBase DB = new pelvetor.DataBase();
             System.Data.DataSet dst = new System.Data.DataSet();
@@ -323,64 +323,64 @@ namespace Sydario.extjs.docs.kh
                     oRow = new HtmlTableRow();
                     oRow.BgColor = au.ns("");
                     //序号
-                    a = new HtmlTableCell();
-                    a.Align = au.ns("");
-                    a.InnerText = (i + 1).ToString();
-                    oRow.Cells.Add(a);
-                    a = new HtmlTableCell();
-                    a.Align = au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align = au.ns("");
+                    cell.InnerText = (i + 1).ToString();
+                    oRow.Cells.Add(cell);
+                    cell = new HtmlTableCell();
+                    cell.Align = au.ns("");
                     //标题
                     if (dst.Tables[0].Rows[i][au.ns("SAB0AG0AYwA=")].ToString() == null || dst.Tables[0].Rows[i][au.ns("SAB0AG0AYwA=")].ToString() == "")
                     {
-                        a.InnerText = au.ns("ADAAMAAw"); ;
+                        cell.InnerText = au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = dst.Tables[0].Rows[i][au.ns("SAB0AG0AYwA=")].ToString();
+                        cell.InnerText = dst.Tables[0].Rows[i][au.ns("SAB0AG0AYwA=")].ToString();
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     //编号
-                    a = new HtmlTableCell();
-                    a.Align = au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align = au.ns("");
                     if (dst.Tables[0].Rows[i][au.ns("SAB0AGIAaAA=")].ToString() == null || dst.Tables[0].Rows[i][au.ns("SAB0AGIAaAA=")].ToString() == "")
                     {
-                        a.InnerText = au.ns("ADAAMAAw"); ;
+                        cell.InnerText = au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = dst.Tables[0].Rows[i][au.ns("SAB0AGIAaAA=")].ToString();
+                        cell.InnerText = dst.Tables[0].Rows[i][au.ns("SAB0AGIAaAA=")].ToString();
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     // 类别
-                    a = new HtmlTableCell();
-                    a.Align =au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align =au.ns("");
                     if (dst.Tables[0].Rows[i][au.ns("TABiAA==")].ToString() == null || dst.Tables[0].Rows[i][au.ns("TABiAA==")].ToString() == "")
                     {
-                        a.InnerText = au.ns("ADAAMAAw"); ;
+                        cell.InnerText = au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = DB.ReturnSQL(au.ns("UwBlAGwAZQBjAHQAIABsAGIAIABGAHIAbwBtACAAaAB0AF8AbABiACAAVwBoAGUAcgBlACAAaQBkAD0A")+dst.Tables[0].Rows[i][au.ns("bABiAA==")].ToString());
+                        cell.InnerText = DB.ReturnSQL(au.ns("UwBlAGwAZQBjAHQAIABsAGIAIABGAHIAbwBtACAAaAB0AF8AbABiACAAVwBoAGUAcgBlACAAaQBkAD0A")+dst.Tables[0].Rows[i][au.ns("bABiAA==")].ToString());
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     // 时间
-                    a = new HtmlTableCell();
-                    a.Align = au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align = au.ns("");
                     if (dst.Tables[0].Rows[i][au.ns("SgBsAHMAagA=")].ToString() == null || dst.Tables[0].Rows[i][au.ns("SgBsAHMAagA=")].ToString() == "")
                     {
-                        a.InnerText = au.ns("ADAAMAAw"); ;
+                        cell.InnerText = au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = Convert.ToDateTime(dst.Tables[0].Rows[i][au.ns("SgBsAHMAagA=")]).ToShortDateString();
+                        cell.InnerText = Convert.ToDateTime(dst.Tables[0].Rows[i][au.ns("SgBsAHMAagA=")]).ToShortDateString();
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     // 费用
-                    a = new HtmlTableCell();
-                    a.Align = au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align = au.ns("");
                     if (dst.Tables[0].Rows[i][au.ns("aAB0AGoAZQAxAA==")].ToString() == null || dst.Tables[0].Rows[i][au.ns("aAB0AGoAZQAxAA==")].ToString() == "")
                     {
-                        a.InnerText = au.ns("ADAAMAAw"); ;
+                        cell.InnerText = au.ns("ADAAMAAw");
                     }
                     else
                     {
@@ -390,21 +390,21 @@ namespace Sydario.extjs.docs.kh
                             jfstr =au.ns("MAA=" );
                         }
                         
-                        a.InnerText = string.Format(au.ns("ezBbOiMsIyMwLjAwfQ=="), Convert.ToDecimal(jfstr));
+                        cell.InnerText = string.Format(au.ns("ezBbOiMsIyMwLjAwfQ=="), Convert.ToDecimal(jfstr));
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     // 备注
-                    a = new HtmlTableCell();
-                    a.Align =au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align =au.ns("");
                     if (dst.Tables[0].Rows[i][au.ns("")].ToString() == null || dst.Tables[0].Rows[i][au.ns("")].ToString() == "")
                     {
-                        a.InnerHtml = au.ns("ADAAMAAw"); ;
+                        cell.InnerHtml = au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = dst.Tables[0].Rows[i][au.ns("")].ToString();
+                        cell.InnerText = dst.Tables[0].Rows[i][au.ns("")].ToString();
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     T1.Rows.Add(oRow);
                 }
                 DB.Dispose();
@@ -419,7 +419,7 @@ namespace Sydario.extjs.docs.kh
         public void displayxgxm()
         {
             p2.Visible = true;
-            HtmlTableCell a;
+            HtmlTableCell cell;
             HtmlTableRow oRow = new HtmlTableRow();
            
             pelvetor.DataBase DB = new pelvetor.DataBase();
@@ -443,70 +443,70 @@ namespace Sydario.extjs.docs.kh
                     oRow = new HtmlTableRow();
                     oRow.BgColor = au.ns("");
                     //序
-                    a = new HtmlTableCell();
-                    a.Align =  au.ns("");
-                    a.InnerText = (i + 1).ToString();
-                    oRow.Cells.Add(a);
+                    cell = new HtmlTableCell();
+                    cell.Align =  au.ns("");
+                    cell.InnerText = (i + 1).ToString();
+                    oRow.Cells.Add(cell);
                     //项目名称
-                    a = new HtmlTableCell();
-                    a.Align =  au.ns("");                   
+                    cell = new HtmlTableCell();
+                    cell.Align =  au.ns("");                   
                     if (dst.Tables[0].Rows[i][au.ns("WABtAE4AYQBtAGUA" )].ToString() == null || dst.Tables[0].Rows[i][au.ns("WABtAE4AYQBtAGUA" )].ToString() == "")
                     {
-                        a.InnerText = au.ns("ADAAMAAw");
+                        cell.InnerText = au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = dst.Tables[0].Rows[i][au.ns("WABtAE4AYQBtAGUA" )].ToString();
+                        cell.InnerText = dst.Tables[0].Rows[i][au.ns("WABtAE4AYQBtAGUA" )].ToString();
                     }                  
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     //开发方
-                    a = new HtmlTableCell();
-                    a.Align = au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align = au.ns("");
                     if (dst.Tables[0].Rows[i][au.ns("WABtAE4AbwA=" )].ToString() == null || dst.Tables[0].Rows[i][au.ns("WABtAE4AbwA=" )].ToString() == "")
                     {
-                        a.InnerText = au.ns("ADAAMAAw");
+                        cell.InnerText = au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = dst.Tables[0].Rows[i][au.ns("WABtAE4AbwA=" )].ToString();
+                        cell.InnerText = dst.Tables[0].Rows[i][au.ns("WABtAE4AbwA=" )].ToString();
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     // 运行平台
-                    a = new HtmlTableCell();
-                    a.Align =  au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align =  au.ns("");
                     if (dst.Tables[0].Rows[i][au.ns("" )].ToString() == null || dst.Tables[0].Rows[i][au.ns("" )].ToString() == "")
                     {
-                        a.InnerText =  au.ns("ADAAMAAw");
+                        cell.InnerText =  au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = dst.Tables[0].Rows[i][au.ns("" )].ToString();
+                        cell.InnerText = dst.Tables[0].Rows[i][au.ns("" )].ToString();
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     // 终验日期
-                    a = new HtmlTableCell();
-                    a.Align =  au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align =  au.ns("");
                     if (dst.Tables[0].Rows[i][au.ns("WABtAFMAaQBnAG4AVABpAG0AZQA=" )].ToString() == null || dst.Tables[0].Rows[i][au.ns("WABtAFMAaQBnAG4AVABpAG0AZQA=" )].ToString() == "")
                     {
-                        a.InnerText = au.ns("ADAAMAAw");
+                        cell.InnerText = au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = Convert.ToDateTime(dst.Tables[0].Rows[i][au.ns("WABtAFMAaQBnAG4AVABpAG0AZQA=" )]).ToShortDateString();
+                        cell.InnerText = Convert.ToDateTime(dst.Tables[0].Rows[i][au.ns("WABtAFMAaQBnAG4AVABpAG0AZQA=" )]).ToShortDateString();
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     // 金额
-                    a = new HtmlTableCell();
-                    a.Align = au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align = au.ns("");
                     if (dst.Tables[0].Rows[i][au.ns("WABtAEoAbAByAA==" )].ToString() == null || dst.Tables[0].Rows[i][au.ns("WABtAEoAbAByAA==" )].ToString() == "")
                     {
-                        a.InnerHtml = au.ns("");                   
+                        cell.InnerHtml = au.ns("");                   
                     }
                     else
                     {
-                        a.InnerText = dst.Tables[0].Rows[i][au.ns("WABtAEoAbAByAA==" )].ToString();
+                        cell.InnerText = dst.Tables[0].Rows[i][au.ns("WABtAEoAbAByAA==" )].ToString();
                     }
-                    oRow.Cells.Add(a);                  
+                    oRow.Cells.Add(cell);                  
                     T2.Rows.Add(oRow);
                 }
                 DB.Dispose();
@@ -521,7 +521,7 @@ namespace Sydario.extjs.docs.kh
         public void displaykhlxr()
         {
             p3.Visible = true;
-            HtmlTableCell a;
+            HtmlTableCell cell;
             HtmlTableRow oRow = new HtmlTableRow();
             pelvetor.DataBase DB = new pelvetor.DataBase();
             System.Data.DataSet dst = new System.Data.DataSet();
@@ -544,82 +544,82 @@ namespace Sydario.extjs.docs.kh
                     oRow = new HtmlTableRow();
                     oRow.BgColor = au.ns("");
                     //序
-                    a = new HtmlTableCell();
-                    a.Align =  au.ns("");
-                    a.InnerText = (i + 1).ToString();
-                    oRow.Cells.Add(a);
-                    a = new HtmlTableCell();
-                    a.Align =  au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align =  au.ns("");
+                    cell.InnerText = (i + 1).ToString();
+                    oRow.Cells.Add(cell);
+                    cell = new HtmlTableCell();
+                    cell.Align =  au.ns("");
                     //姓名
                     if (dst.Tables[0].Rows[i][au.ns("bAB4AHIA" )].ToString() == null || dst.Tables[0].Rows[i][au.ns("bAB4AHIA" )].ToString() == "")
                     {
-                        a.InnerText = au.ns("ADAAMAAw");
+                        cell.InnerText = au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = dst.Tables[0].Rows[i][au.ns("bAB4AHIA" )].ToString();
+                        cell.InnerText = dst.Tables[0].Rows[i][au.ns("bAB4AHIA" )].ToString();
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     //部门
-                    a = new HtmlTableCell();
-                    a.Align =  au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align =  au.ns("");
                     if (dst.Tables[0].Rows[i][au.ns("YgBtAA==" )].ToString() == null || dst.Tables[0].Rows[i][au.ns("YgBtAA==" )].ToString() == "")
                     {
-                        a.InnerText = au.ns("ADAAMAAw");
+                        cell.InnerText = au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = dst.Tables[0].Rows[i][au.ns("YgBtAA==" )].ToString();
+                        cell.InnerText = dst.Tables[0].Rows[i][au.ns("YgBtAA==" )].ToString();
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     // 职务
-                    a = new HtmlTableCell();
-                    a.Align =  au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align =  au.ns("");
                     if (dst.Tables[0].Rows[i][au.ns("" )].ToString() == null || dst.Tables[0].Rows[i][au.ns("" )].ToString() == "")
                     {
-                        a.InnerText = au.ns("ADAAMAAw");
+                        cell.InnerText = au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = dst.Tables[0].Rows[i][au.ns("" )].ToString();
+                        cell.InnerText = dst.Tables[0].Rows[i][au.ns("" )].ToString();
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     // 联系方式
-                    a = new HtmlTableCell();
-                    a.Align =  au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align =  au.ns("");
                     if (dst.Tables[0].Rows[i][au.ns("YwB6AA==" )].ToString() == null || dst.Tables[0].Rows[i][au.ns("YwB6AA==" )].ToString() == "")
                     {
-                        a.InnerText = au.ns("ADAAMAAw");
+                        cell.InnerText = au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = dst.Tables[0].Rows[i][au.ns("YwB6AA==" )].ToString();
+                        cell.InnerText = dst.Tables[0].Rows[i][au.ns("YwB6AA==" )].ToString();
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     // 联系重点
-                    a = new HtmlTableCell();
-                    a.Align =  au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align =  au.ns("");
                     if (dst.Tables[0].Rows[i][au.ns("" )].ToString() == null || dst.Tables[0].Rows[i][au.ns("" )].ToString() == "")
                     {
-                        a.InnerText = au.ns("ADAAMAAw");
+                        cell.InnerText = au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = dst.Tables[0].Rows[i][au.ns("" )].ToString();
+                        cell.InnerText = dst.Tables[0].Rows[i][au.ns("" )].ToString();
                     }
-                    oRow.Cells.Add(a);
+                    oRow.Cells.Add(cell);
                     // 备注
-                    a = new HtmlTableCell();
-                    a.Align =  au.ns("");
+                    cell = new HtmlTableCell();
+                    cell.Align =  au.ns("");
                     if (dst.Tables[0].Rows[i][au.ns("" )].ToString() == null || dst.Tables[0].Rows[i][au.ns("" )].ToString() == "")
                     {
-                        a.InnerText = au.ns("ADAAMAAw");
+                        cell.InnerText = au.ns("ADAAMAAw");
                     }
                     else
                     {
-                        a.InnerText = dst.Tables[0].Rows[i][au.ns("" )].ToString().Replace(au.ns("CgA=" ), au.ns("PABiAHIAPgA=" ));
+                        cell.InnerText = dst.Tables[0].Rows[i][au.ns("" )].ToString().Replace(au.ns("CgA=" ), au.ns("PABiAHIAPgA=" ));
                     }
-                    oRow.Cells.Add(a);                    
+                    oRow.Cells.Add(cell);                    
                     T3.Rows.Add(oRow);
                 }
                 DB.Dispose();

@@ -15,11 +15,11 @@ namespace Sydario.extjs.docs.setting
         protected HtmlGenericControl deptbuild;
         protected HtmlForm form1;
 
-        private static string pm;
+        private static string deptID;
         public static string DeptID
         {
-            get { return pm; }
-            set { pm = value; }
+            get { return deptID; }
+            set { deptID = value; }
         }
 
         protected void Page_Load(object sender, EventArgs e)

@@ -14,7 +14,7 @@ using System.Drawing.Imaging;
 
 namespace Sydario.extjs.docs.setting
 {
-    public class  deptdata : System.Web.UI.Page
+    public class deptdata : System.Web.UI.Page
     {
         private SydarioAccess wsql = new SydarioAccess();
         protected string strJsonSource = string.Empty;
@@ -54,24 +54,24 @@ namespace Sydario.extjs.docs.setting
         {
             DataBase db = new DataBase();
             
-            var List = wsql.Main_JG.Where(q =>q.Mc.Contains(title) || q.Lx.Contains(title) || q.Bh.Contains(title)).Select(q => new { DeptID = q.ID, DeptName = q.Mc, DeptNo = q.Bh, DeptLx = q.Lx });
-            List = List.OrderBy(StringCodec.Decode("RABlAHAAdABJAEQA"));
+            var depts = wsql.Main_JG.Where(q =>q.Mc.Contains(title) || q.Lx.Contains(title) || q.Bh.Contains(title)).Select(q => new { DeptID = q.ID, DeptName = q.Mc, DeptNo = q.Bh, DeptLx = q.Lx });
+            depts = depts.OrderBy(StringCodec.Decode("RABlAHAAdABJAEQA"));
             if (sort != "" && dir != "")
             {
-                List = List.OrderBy(sort + StringCodec.Decode("IAA=") + dir);
+                depts = depts.OrderBy(sort + StringCodec.Decode("IAA=") + dir);
             }
             //total
-            int total = List.Count();
+            int total = depts.Count();
 
             //ListPage
             int itemindex = start / limit;
             int pagesize = limit;
             int resultcount = total - pagesize * itemindex;
             resultcount = resultcount >= pagesize ? pagesize : resultcount > 0 ? resultcount : 1;
-            List = List.Skip(pagesize * itemindex).Take(resultcount);
-            string t = JSONHelper.ToJSON(List);
+            depts = depts.Skip(pagesize * itemindex).Take(resultcount);
+            string json = JSONHelper.ToJSON(depts);
             strJsonSource = StringCodec.Decode("ewAiAFQAbwB0AGEAbABDAG8AdQBuAHQAIgA6ACIA") + total;//total
-            strJsonSource = strJsonSource + StringCodec.Decode("IgAsACIARABlAHAAdABMAGkAcwB0ACIAOgA=") + t + StringCodec.Decode("fQA="); //DeptList
+            strJsonSource = strJsonSource + StringCodec.Decode("IgAsACIARABlAHAAdABMAGkAcwB0ACIAOgA=") + json + StringCodec.Decode("fQA="); //DeptList
         }
 
     }

@@ -8,13 +8,9 @@ namespace Sydario.extjs.docs.setting
 {
     public class deptdeal : System.Web.UI.Page
     {
-        #region Arrawlist
+        #region treenode
         public class treenode
         {
-            public treenode()
-            {
-            }
-
             public string id;
             public string text;
             public string parent;
@@ -127,7 +123,6 @@ namespace Sydario.extjs.docs.setting
         {
             DataBase db = new DataBase();
             string[,] dtrow = new string[5, 2];
-            decimal dec = new decimal(0);
             dtrow[0, 0] = StringCodec.Decode("bQBjAA==");  //mc
             dtrow[0, 1] = StringCodec.Decode("JwA=") + EscapeSql(Request[StringCodec.Decode("ZABlAHAAdABfAG4AYQBtAGUA")]) + StringCodec.Decode("JwA=");//dept_name
             dtrow[1, 0] = StringCodec.Decode("YgBoAA==");//bh
@@ -160,12 +155,12 @@ namespace Sydario.extjs.docs.setting
         }
         #endregion
 
-        #region DOBind
+        #region DoBind
         protected void DoBind(int i)
         {
             DataBase db = new DataBase();
             DataSet ds = new DataSet();
-            bool xy = false;
+            bool found = false;
             if (i == 0)
             {
                 if (DeptBuild.DeptID != null && DeptBuild.DeptID != "" && IsNumber(DeptBuild.DeptID))  //deptID
@@ -174,7 +169,7 @@ namespace Sydario.extjs.docs.setting
                     if (rid != null && rid != "")
                     {
                         db.FillDataSet(ds, StringCodec.Decode("UwBlAGwAZQBjAHQAIAAqACAARgByAG8AbQAgAG0AYQBpAG4AXwBKAEcAIAB3AGgAZQByAGUAIABpAGQAIAA9AA==") + DeptBuild.DeptID);
-                        xy = true;
+                        found = true;
                     }
                 }
             }
@@ -187,11 +182,11 @@ namespace Sydario.extjs.docs.setting
                     if (brid != null && brid != "")
                     {
                         db.FillDataSet(ds, StringCodec.Decode("UwBlAGwAZQBjAHQAIAAqACAARgByAG8AbQAgAG0AYQBpAG4AXwBKAEcAIAB3AGgAZQByAGUAIABpAGQAIAA9AA==") + deptBhID);
-                        xy = true;
+                        found = true;
                     }
                 }
             }
-            if (xy)
+            if (found)
             {
                 string sz = StringCodec.Decode("ewAgAGQAZQBwAHQAXwBuAGEAbQBlADoAIAAnAA==") + ds.Tables[0].Rows[0][StringCodec.Decode("bQBjAA==")].ToString() + StringCodec.Decode("JwAsACAA");
                 sz = sz + StringCodec.Decode("ZABlAHAAdABfAG4AbwA6ACAAJwA=") + ds.Tables[0].Rows[0][StringCodec.Decode("YgBoAA==")].ToString() + StringCodec.Decode("JwAsACAA");
