@@ -10,11 +10,6 @@ namespace Sydario.extjs.docs
 {
 	public class datatojson
 	{ 
-		public datatojson()
-		{
-
-		}
-        
         private string DataSetToJson(DataSet ds, string JsonName, string[] ParName)
         {
             try

@@ -54,8 +54,7 @@ namespace Sydario.extjs.docs
             }
 
             Register reg = new Register();
-            string detail = "";
-            detail = Application[au.ns("")].ToString();
+            string detail = Application[au.ns("")].ToString();
 
             if (!O0DO0.___()) detail += au.ns("CP9NUTmNSHIJ/w==");
 
@@ -80,9 +79,9 @@ namespace Sydario.extjs.docs
             }
             catch { }
 
-            retStr = detail + "";
+            retStr = detail;
             OnlineUserName.Value = Session[au.ns("")].ToString();
-            retStr = retStr + "" + Session[au.ns("")] + au.ns("KAA=") + Session[au.ns("dQBzAGUAcgBTAEYA")] + au.ns("KQA=") + "";
+            retStr = retStr + Session[au.ns("")] + au.ns("KAA=") + Session[au.ns("dQBzAGUAcgBTAEYA")] + au.ns("KQA=");
         }
 
         /**

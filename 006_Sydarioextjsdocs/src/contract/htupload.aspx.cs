@@ -64,13 +64,11 @@ namespace Sydario.extjs.docs.contract
                     HttpPostedFile file = Request.Files[0];
 
                     // 获取保存文件存储的根目录
-                    string savePath;
                     string serverRoot = Request.PhysicalApplicationPath;
-                    savePath = serverRoot + au.ns("dQBwAGwAbwBhAGQALwA=");
+                    string savePath = serverRoot + au.ns("dQBwAGwAbwBhAGQALwA=");
 
                     // 定义新的文件名
-                    string newFileName;
-                    newFileName = DateTime.Now.ToString(au.ns("eQB5AHkAeQBNAE0AZABkAA==")) + au.ns("LQA=")                   // 此处根据实际情况命名，
+                    string newFileName = DateTime.Now.ToString(au.ns("eQB5AHkAeQBNAE0AZABkAA==")) + au.ns("LQA=")                   // 此处根据实际情况命名，
                     + DateTime.Now.Hour.ToString() + au.ns("LQA=")
                     + DateTime.Now.Minute.ToString() + au.ns("LQA=")
                      + DateTime.Now.Second.ToString() + au.ns("LQA=");
